@@ -1,0 +1,100 @@
+using ElroVan.Core;
+using ElroVan.Core.Services;
+using ElroVan.Models;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.Windows.Input;
+
+namespace ElroVan.ViewModels;
+
+/// <summary>
+/// View model for the stock article list; the list is reloaded from the service on each search
+/// instead of being filtered locally.
+/// </summary>
+internal class ArticulosViewModel : BaseNotifyPropertyChanges
+{
+    private ObservableCollection<ArticuloMobiplusModel> _Articulos = [];
+    private ObservableCollection<ArticuloMobiplusModel> _Temporal = [];
+    private string _Busqueda = string.Empty;
+    private bool _IsRefresh = false;
+
+    public ObservableCollection<ArticuloMobiplusModel> Articulos 
+    { 
+        get => _Articulos;
+        set
+        {
+            _Articulos = value;
+            OnPropertyChanged();
+        }
+    
+    }
+
+    public ObservableCollection<ArticuloMobiplusModel> Temporal
+    {
+        get => _Temporal;
+        set
+        {
+            _Temporal = value;
+            OnPropertyChanged();
+        }
+    }
+
+    public string Busqueda 
+    { 
+        get => _Busqueda;
+        set
+        {
+            _Busqueda = value;
+            OnPropertyChanged();
+        }
+    }
+
+    public bool IsRefresh
+    {
+        get => _IsRefresh;
+        set
+        {
+            _IsRefresh = value;
+            OnPropertyChanged();
+        }
+    }
+
+    public ArticulosViewModel()
+    {
+    }
+
+    RelayCommand? _RefreshCommand;
+    public ICommand RefreshCommand =>  _RefreshCommand ??= new(param => Refresh());
+
+    void Refresh()
+    {
+    }
+
+    /// <summary>
+    /// Not reached by RefreshCommand, which calls the empty Refresh. IsRefresh stays true if
+    /// GetArticulos throws.
+    /// </summary>
+    async void RefreshAsync()
+    {
+        IsRefresh = true;
+        Stopwatch stopwatch = new();
+        stopwatch.Start();
+
+        var articulos = await ArticuloSoftlandService.GetArticulos(Busqueda);
+        Articulos = new ObservableCollection<ArticuloMobiplusModel>(articulos);
+
+        stopwatch.Stop();
+        IsRefresh = false;
+    }
+
+    /// <summary>
+    /// Replaces Articulos with the rows matching Busqueda and returns how many there are, zero when
+    /// nothing matches.
+    /// </summary>
+    public async Task<int> SearchFromDB()
+    {
+        var articulos = await ArticuloSoftlandService.GetArticulos(Busqueda);
+        Articulos = new ObservableCollection<ArticuloMobiplusModel>(articulos);
+        return Articulos.Count;
+    }
+}

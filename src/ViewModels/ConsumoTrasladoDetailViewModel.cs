@@ -1,0 +1,59 @@
+using ElroVan.Core;
+using ElroVan.Core.Services;
+using ElroVan.Models;
+using System.Collections.ObjectModel;
+using System.Threading.Tasks;
+
+namespace ElroVan.ViewModels;
+
+/// <summary>
+/// View model listing the requisitions of one consumption record.
+/// </summary>
+internal class ConsumoTrasladoDetailViewModel : BaseNotifyPropertyChanges
+{
+    private ObservableCollection<RequisicionMobiplusModel> _Requisiciones = [];
+    private bool _IsRefresh = false;
+
+    public ObservableCollection<RequisicionMobiplusModel> Requisiciones
+    {
+        get => _Requisiciones;
+        set
+        {
+            _Requisiciones = value;
+            OnPropertyChanged();
+        }
+    }
+
+    public bool IsRefresh
+    {
+        get => _IsRefresh;
+        set
+        {
+            _IsRefresh = value;
+            OnPropertyChanged();
+        }
+    }
+
+    public ConsumosModel Consumo { get; set; }
+
+    public ConsumoTrasladoDetailViewModel(int orden, string opcion) 
+    {
+        // Consumo is still null while the constructor runs unless this task starts after the
+        // caller sets it; otherwise requisitions come from orden and opcion.
+        _ = Task.Run(async () =>
+        {
+            if (Consumo != null) 
+            {
+                var detalle = await ConsumoService.GetConsumoDetalle(Consumo.ConsumoId ?? string.Empty);
+                Requisiciones = new ObservableCollection<RequisicionMobiplusModel>(detalle);
+            }
+
+            // Falls back to the order's requisitions when the record has no detail rows.
+            if (Requisiciones.Any() == false)
+            {
+                var requisiciones = await RequisicionService.GetRequisiciones(orden, opcion);
+                Requisiciones = new ObservableCollection<RequisicionMobiplusModel>(requisiciones);
+            }            
+        });
+    }
+}

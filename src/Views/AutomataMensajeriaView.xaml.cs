@@ -1,0 +1,36 @@
+using ElroVan.ViewModels;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace ElroVan.Views
+{
+    /// <summary>
+    /// Lógica de interacción para AutomataMensajeriaView.xaml
+    /// </summary>
+    public partial class AutomataMensajeriaView : Page
+    {
+        public AutomataMensajeriaView()
+        {
+            InitializeComponent();
+        }
+
+        private void AutomataMensajeriaDataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+        }
+
+        private void ReenviarItemDelete_Click(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is AutomataMensajeriaViewModel viewModel)
+            {
+                // The grid is refreshed and the message shown only when ResetMensaje reports
+                // success; on false nothing changes and nothing is shown.
+                if (viewModel.ResetMensaje())
+                {
+                    AutomataMensajeriaDataGrid.Items.Refresh();
+                    MessageBox.Show($"MENSAJE PUESTO EN COLA DE ENVIO {viewModel?.Selected?.PlantillaTipo} {viewModel?.Selected?.OrdenId}", "COLA DE ENVIOS", MessageBoxButton.OK, MessageBoxImage.Information);
+                }
+            }
+        }
+    }
+}
