@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 
 namespace ElroVan.Core
 {
@@ -12,7 +13,7 @@ namespace ElroVan.Core
         /// <summary>
         /// The name must match the bound property exactly, or the binding never refreshes.
         /// </summary>
-        protected virtual void OnPropertyChanged(string name)
+        protected virtual void OnPropertyChanged([CallerMemberName] string name = "")
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }

@@ -13,12 +13,12 @@ namespace ElroVan.ViewModels;
 /// </summary>
 internal class ArticulosViewModel : BaseNotifyPropertyChanges
 {
-    private ObservableCollection<ArticuloMobiplusModel> _Articulos = [];
-    private ObservableCollection<ArticuloMobiplusModel> _Temporal = [];
+    private ObservableCollection<ArticuloJalneliaModel> _Articulos = [];
+    private ObservableCollection<ArticuloJalneliaModel> _Temporal = [];
     private string _Busqueda = string.Empty;
     private bool _IsRefresh = false;
 
-    public ObservableCollection<ArticuloMobiplusModel> Articulos 
+    public ObservableCollection<ArticuloJalneliaModel> Articulos 
     { 
         get => _Articulos;
         set
@@ -29,7 +29,7 @@ internal class ArticulosViewModel : BaseNotifyPropertyChanges
     
     }
 
-    public ObservableCollection<ArticuloMobiplusModel> Temporal
+    public ObservableCollection<ArticuloJalneliaModel> Temporal
     {
         get => _Temporal;
         set
@@ -81,7 +81,7 @@ internal class ArticulosViewModel : BaseNotifyPropertyChanges
         stopwatch.Start();
 
         var articulos = await ArticuloSoftlandService.GetArticulos(Busqueda);
-        Articulos = new ObservableCollection<ArticuloMobiplusModel>(articulos);
+        Articulos = new ObservableCollection<ArticuloJalneliaModel>(articulos);
 
         stopwatch.Stop();
         IsRefresh = false;
@@ -94,7 +94,7 @@ internal class ArticulosViewModel : BaseNotifyPropertyChanges
     public async Task<int> SearchFromDB()
     {
         var articulos = await ArticuloSoftlandService.GetArticulos(Busqueda);
-        Articulos = new ObservableCollection<ArticuloMobiplusModel>(articulos);
+        Articulos = new ObservableCollection<ArticuloJalneliaModel>(articulos);
         return Articulos.Count;
     }
 }

@@ -1,7 +1,6 @@
 using ElroVan.Core;
 using ElroVan.Core.Services;
 using ElroVan.Models;
-using ElroVan.lorrelor_panel_mensajeriaDataSetTableAdapters;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Windows.Input;

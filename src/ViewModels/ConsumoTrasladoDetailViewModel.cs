@@ -11,10 +11,10 @@ namespace ElroVan.ViewModels;
 /// </summary>
 internal class ConsumoTrasladoDetailViewModel : BaseNotifyPropertyChanges
 {
-    private ObservableCollection<RequisicionMobiplusModel> _Requisiciones = [];
+    private ObservableCollection<RequisicionJalneliaModel> _Requisiciones = [];
     private bool _IsRefresh = false;
 
-    public ObservableCollection<RequisicionMobiplusModel> Requisiciones
+    public ObservableCollection<RequisicionJalneliaModel> Requisiciones
     {
         get => _Requisiciones;
         set
@@ -45,14 +45,14 @@ internal class ConsumoTrasladoDetailViewModel : BaseNotifyPropertyChanges
             if (Consumo != null) 
             {
                 var detalle = await ConsumoService.GetConsumoDetalle(Consumo.ConsumoId ?? string.Empty);
-                Requisiciones = new ObservableCollection<RequisicionMobiplusModel>(detalle);
+                Requisiciones = new ObservableCollection<RequisicionJalneliaModel>(detalle);
             }
 
             // Falls back to the order's requisitions when the record has no detail rows.
             if (Requisiciones.Any() == false)
             {
                 var requisiciones = await RequisicionService.GetRequisiciones(orden, opcion);
-                Requisiciones = new ObservableCollection<RequisicionMobiplusModel>(requisiciones);
+                Requisiciones = new ObservableCollection<RequisicionJalneliaModel>(requisiciones);
             }            
         });
     }

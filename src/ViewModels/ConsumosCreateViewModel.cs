@@ -10,12 +10,12 @@ namespace ElroVan.ViewModels;
 /// </summary>
 internal class ConsumosCreateViewModel : BaseNotifyPropertyChanges
 {
-    private ObservableCollection<OrdenServicioMobiplusModel> _Ordenes = [];
-    private OrdenServicioMobiplusModel _Orden = new();
+    private ObservableCollection<OrdenServicioJalneliaModel> _Ordenes = [];
+    private OrdenServicioJalneliaModel _Orden = new();
     private string _OrdenServicio = string.Empty;
     private bool _HasOrdenServicioNoText = true;
 
-    public ObservableCollection<OrdenServicioMobiplusModel> Ordenes
+    public ObservableCollection<OrdenServicioJalneliaModel> Ordenes
     {
         get => _Ordenes;
         set
@@ -25,7 +25,7 @@ internal class ConsumosCreateViewModel : BaseNotifyPropertyChanges
         }
     }
 
-    public OrdenServicioMobiplusModel Orden
+    public OrdenServicioJalneliaModel Orden
     {
         get => _Orden;
         set
@@ -66,7 +66,7 @@ internal class ConsumosCreateViewModel : BaseNotifyPropertyChanges
     /// <summary>
     /// Replaces the whole collection, so earlier removals are lost.
     /// </summary>
-    public void SetOrdenes(IEnumerable<OrdenServicioMobiplusModel> models)
+    public void SetOrdenes(IEnumerable<OrdenServicioJalneliaModel> models)
     {
         Ordenes = new(models);
     }
@@ -74,7 +74,7 @@ internal class ConsumosCreateViewModel : BaseNotifyPropertyChanges
     /// <summary>
     /// Null is ignored; an order not in the list leaves it unchanged.
     /// </summary>
-    public void RemoveProcessed(OrdenServicioMobiplusModel orden)
+    public void RemoveProcessed(OrdenServicioJalneliaModel orden)
     {
         if (orden != null)
         {

@@ -1,11 +1,9 @@
-using DataSyncSystem.Api.Abstrct.Query;
 using ElroVan.Core;
 using ElroVan.Core.Services;
 using ElroVan.Models;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Windows.Input;
-using static ElroVan.lorrelor_panel_mensajeriaDataSetTableAdapters.Consulta_CadenaBackOrdersFacturacionTableAdapter;
 
 namespace ElroVan.ViewModels;
 

@@ -1,4 +1,3 @@
-using DataSyncSystem.MobiplusSoftland;
 using ElroVan.Core;
 using ElroVan.Core.Services;
 using ElroVan.Models;

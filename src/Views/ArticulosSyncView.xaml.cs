@@ -43,10 +43,10 @@ public partial class ArticulosSyncView : Window
                                 LogSyncListBox.Items.Add($"INICIALIZANDO SINCRONIZADOR ESTABLECIENDO CONEXION CON EL CATALOGO DE ARTICULOS");
                                 // Local items are removed before they are read back, so the filter
                                 // below only sees what DeleteAll leaves.
-                                if (await ArticuloMobiplusService.DeleteAll() > 0)
+                                if (await ArticuloJalneliaService.DeleteAll() > 0)
                                     LogSyncListBox.Items.Add($"VALIDANDO INFORMACION DE ARTICULO LOCALES MOBIPLUS");
                                 var softland = ArticuloSoftlandService.GetAllArticulos();
-                                var mobiplus = await ArticuloMobiplusService.GetArticulos();
+                                var mobiplus = await ArticuloJalneliaService.GetArticulos();
                                 if (softland.Rows.Count > 0)
                                 {
                                     // This drops ERP rows whose ARTICULO already exists locally.
@@ -83,7 +83,7 @@ public partial class ArticulosSyncView : Window
                                                 {
                                                     LogSyncListBox.Items.Add($"SE INICIA EL PROCESAMIENTO DE INFORMACION, POR FAVOR ESPERE UN MOMENTO ...");
                                                 });
-                                                var bulk = await ArticuloMobiplusService.BulkCopyData(softland);
+                                                var bulk = await ArticuloJalneliaService.BulkCopyData(softland);
                                                 Dispatcher.Invoke(() =>
                                                 {
                                                     LogSyncListBox.Items.Add($"SE HAN PROCESADO {bulk:N} REGISTROS.");

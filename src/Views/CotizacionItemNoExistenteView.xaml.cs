@@ -1,8 +1,5 @@
-using Helpers;
 using Microsoft.EntityFrameworkCore;
-using ElroVan.Data;
 using ElroVan.Models;
-using ElroVan.ViewsModels;
 using System;
 using System.Windows;
 

@@ -27,7 +27,7 @@ namespace ElroVan.Core.Services
 			{
 				if (context != null)
 				{
-					var settingsMobiplus = context.SettingsMobiplus.FirstOrDefault();
+					var settingsMobiplus = context.SettingsJalnelia.FirstOrDefault();
 					if (settingsMobiplus != null)
 					{
 						await using (var connection = new SqlDataConnection($"Data Source={settingsMobiplus.Servidor};Initial Catalog={settingsMobiplus.Database};User ID={settingsMobiplus.Username};Password={settingsMobiplus.Password}"))
@@ -89,7 +89,7 @@ namespace ElroVan.Core.Services
 			{
 				if (context != null)
 				{
-					var settingsMobiplus = context.SettingsMobiplus.FirstOrDefault();
+					var settingsMobiplus = context.SettingsJalnelia.FirstOrDefault();
 					if (settingsMobiplus != null)
 					{
 						await using (var connection = new SqlDataConnection($"Data Source={settingsMobiplus.Servidor};Initial Catalog={settingsMobiplus.Database};User ID={settingsMobiplus.Username};Password={settingsMobiplus.Password}"))
@@ -151,7 +151,7 @@ namespace ElroVan.Core.Services
 			{
 				if (context != null)
 				{
-					var settingsMobiplus = context.SettingsMobiplus.FirstOrDefault();
+					var settingsMobiplus = context.SettingsJalnelia.FirstOrDefault();
 					if (settingsMobiplus != null)
 					{
 						using (var connection = new SqlDataConnection($"Data Source={settingsMobiplus.Servidor};Initial Catalog={settingsMobiplus.Database};User ID={settingsMobiplus.Username};Password={settingsMobiplus.Password}"))
@@ -210,7 +210,7 @@ namespace ElroVan.Core.Services
 			{
 				if (context != null)
 				{
-					var settingsMobiplus = context.SettingsMobiplus.FirstOrDefault();
+					var settingsMobiplus = context.SettingsJalnelia.FirstOrDefault();
 					if (settingsMobiplus != null)
 					{
 						using (var connection = new SqlDataConnection($"Data Source={settingsMobiplus.Servidor};Initial Catalog={settingsMobiplus.Database};User ID={settingsMobiplus.Username};Password={settingsMobiplus.Password}"))
@@ -252,7 +252,7 @@ namespace ElroVan.Core.Services
 			{
 				if (context != null)
 				{
-					var settingsMobiplus = context.SettingsMobiplus.FirstOrDefault();
+					var settingsMobiplus = context.SettingsJalnelia.FirstOrDefault();
 					if (settingsMobiplus != null)
 					{
 						using (var connection = new SqlDataConnection($"Data Source={settingsMobiplus.Servidor};Initial Catalog={settingsMobiplus.Database};User ID={settingsMobiplus.Username};Password={settingsMobiplus.Password}"))

@@ -97,10 +97,10 @@ namespace ElroVan.Core.Services
                     };
                     // Invariant culture keeps the decimal point a dot, which a Number cell
                     // requires; a comma-decimal culture would write a value the spreadsheet cannot
-                    // read as a number. A null price gives an empty number cell.
+                    // read as a number. A null item gives an empty number cell.
                     Cell cell4 = new Cell()
                     {
-                        CellValue = new CellValue(item?.Precio?.ToString(CultureInfo.InvariantCulture) ?? ""),
+                        CellValue = new CellValue(item?.Precio.ToString(CultureInfo.InvariantCulture) ?? ""),
                         DataType = CellValues.Number,
                         StyleIndex = 3
                     };

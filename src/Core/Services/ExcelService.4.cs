@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DocumentFormat.OpenXml.Packaging;
 using ElroVan.Core.Functions;
-using ElroVan.Core.Languages;
-using ElroVan.Core.Persistence.Entity.FastNetFramework;
 using ElroVan.Models;
 using DocumentFormat.OpenXml.Spreadsheet;
 using System.Windows;
@@ -13,7 +11,6 @@ using DocumentFormat.OpenXml;
 using System.Diagnostics;
 using System.Transactions;
 using System.Windows.Controls;
-using iText.Kernel.Pdf;
 
 namespace ElroVan.Core.Services
 {

@@ -198,13 +198,13 @@ namespace ElroVan.Core.Services
                            },
                            new Cell()
                            {
-                               CellValue = new CellValue($"{item?.UltimaFechaCompra?.ToString("dd/MM/yyyy")}"),
+                               CellValue = new CellValue($"{item?.UltimaFechaCompra.ToString("dd/MM/yyyy")}"),
                                DataType = CellValues.String,
                                StyleIndex = 1
                            },
                            new Cell()
                            {
-                               CellValue = new CellValue($"{item?.UltimaFechaMovimiento?.ToString("dd/MM/yyyy")}"),
+                               CellValue = new CellValue($"{item?.UltimaFechaMovimiento.ToString("dd/MM/yyyy")}"),
                                DataType = CellValues.String,
                                StyleIndex = 1
                            },

@@ -1,7 +1,4 @@
 using ElroVan.Core.Functions;
-using DataSyncSystem.Descargas.Models;
-using DataSyncSystem.ManejoError;
-using DataSyncSystem.Services;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;

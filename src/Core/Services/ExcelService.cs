@@ -61,12 +61,11 @@ namespace ElroVan.Core.Services
             stylesPart.Stylesheet = GenerateStyleSheet();
             stylesPart.Stylesheet.Save(); //The WorkbookStylesPart object is created and saved.  
 
-            var headerRow = new Row
-            {
+            var headerRow = new Row(
                 new Cell{ CellValue = new("ARTICULO"),             DataType = CellValues.String, StyleIndex = (UInt32Value)2U },
                 new Cell{ CellValue = new("CODIGO FABRICANTE"),    DataType = CellValues.String, StyleIndex = (UInt32Value)2U },
                 new Cell{ CellValue = new("DESCRIPCION"),          DataType = CellValues.String, StyleIndex = (UInt32Value)2U }
-            };
+            );
 
             foreach (var bodega in bodegas)
             {
@@ -147,5 +146,54 @@ namespace ElroVan.Core.Services
             Process.Start("explorer.exe", fileNameWithLocation);
         }
 
+        private static Stylesheet GenerateStyleSheet()
+        {
+            throw new NotImplementedException("#3");
+        }
+
+        private static Stylesheet GenerateStyleSheetRequisicion()
+        {
+            throw new NotImplementedException("#3");
+        }
+
+        private static Columns GenerateColumns()
+        {
+            throw new NotImplementedException("#3");
+        }
+
+        private static Columns GenerateColumnsRequisiciones()
+        {
+            throw new NotImplementedException("#3");
+        }
+
+        private static MergeCells GenerateMergeCells(int itemCount)
+        {
+            throw new NotImplementedException("#3");
+        }
+
+        private static Columns GenerateColumnsRequisicionesAsignadasTecnicos()
+        {
+            throw new NotImplementedException("#3");
+        }
+
+        private static Columns GenerateColumnsReporteConsumosAplicados()
+        {
+            throw new NotImplementedException("#3");
+        }
+
+        private static Columns GenerateCotizacionesColumns()
+        {
+            throw new NotImplementedException("#3");
+        }
+
+        private static MergeCells MergeCellCotizaciones(IEnumerable<CotizacionesExcelModel> data)
+        {
+            throw new NotImplementedException("#3");
+        }
+
+        private static Columns GenerateBakOrderColumns()
+        {
+            throw new NotImplementedException("#3");
+        }
     }
 }

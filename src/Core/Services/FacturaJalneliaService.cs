@@ -6,7 +6,6 @@ using ElroVan.Core.Data;
 using ElroVan.Models;
 using ElroVan.Core.Functions;
 using ElroVan.Core.Connections;
-using ElroVan.Models.Defaults;
 
 namespace ElroVan.Core.Services;
 

@@ -1,0 +1,11 @@
+using ElroVan.Core;
+
+namespace ElroVan.ViewModels;
+
+internal class OrdenServicioViewModel : BaseNotifyPropertyChanges
+{
+
+    public OrdenServicioViewModel()
+    {
+    }
+}

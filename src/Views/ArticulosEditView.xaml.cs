@@ -1,0 +1,16 @@
+using ElroVan.Models;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace ElroVan.Views
+{
+    public partial class ArticulosEditView : Window
+    {
+        public ArticuloJalneliaModel? Articulo { get; set; }
+
+        public ArticulosEditView()
+        {
+            InitializeComponent();
+        }
+    }
+}
