@@ -66,13 +66,10 @@ internal class ArticulosViewModel : BaseNotifyPropertyChanges
     RelayCommand? _RefreshCommand;
     public ICommand RefreshCommand =>  _RefreshCommand ??= new(param => Refresh());
 
-    void Refresh()
-    {
-    }
+    void Refresh() => RefreshAsync();
 
     /// <summary>
-    /// Not reached by RefreshCommand, which calls the empty Refresh. IsRefresh stays true if
-    /// GetArticulos throws.
+    /// Reached through RefreshCommand. IsRefresh stays true if GetArticulos throws.
     /// </summary>
     async void RefreshAsync()
     {
