@@ -12,5 +12,14 @@ namespace ElroVan.Views
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Articulo is set by the caller's initializer after the constructor, so the title is
+        /// written once the window is loaded.
+        /// </summary>
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            Title = $"EXISTENCIAS {Articulo?.Articulo} {Articulo?.Descripcion}";
+        }
     }
 }
