@@ -38,7 +38,7 @@ public partial class MainWindow : Window
     {
         RadioButton? rdb = sender as RadioButton;
 
-        if (rdb != null && rdb.IsChecked.HasValue)
+        if (rdb != null && rdb.IsChecked.HasValue && rdb.IsChecked.Value)
         {
             rdb.IsEnabled = !rdb.IsChecked.Value;
             MainContent.Navigate(new ListaPreciosView() { DataContext = new ListaPrecioViewModel() });
