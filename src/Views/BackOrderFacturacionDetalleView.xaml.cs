@@ -48,7 +48,7 @@ namespace ElroVan.Views
 
         private void BackOrderDetalleDataGrid_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
-            if (e.Column.Header.Equals("FACTURA"))
+            if (string.Equals(e.Column.Header?.ToString(), "Factura", StringComparison.OrdinalIgnoreCase))
             {
                 if (e.Row.Item is BackOrderFacturacionDetalle _Detalle)
                 {

@@ -1,3 +1,4 @@
+using ElroVan.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -8,6 +9,12 @@ namespace ElroVan.Views
         public FacturasView()
         {
             InitializeComponent();
+        }
+
+        private void BackOrdersButton_Click(object sender, RoutedEventArgs e)
+        {
+            var _Page = new BackOrderFacturacionView() { DataContext = new BackOrderFacturacionViewModel() };
+            NavigationService.Navigate(_Page);
         }
     }
 }
