@@ -72,7 +72,7 @@ namespace ElroVan.Core.Services
         /// kept verbatim, and a doubled quote inside quotes yields one quote, for example "'a''b',
         /// c" gives "a'b" and "c".
         /// </summary>
-        private static List<string> ParseBodegas(string bodegas)
+        internal static List<string> ParseBodegas(string bodegas)
         {
             var values = new List<string>();
             var current = new StringBuilder();
