@@ -1,4 +1,5 @@
 using ElroVan.Core;
+using ElroVan.Core.Services;
 using ElroVan.Models;
 using System.Collections.ObjectModel;
 
@@ -6,6 +7,17 @@ namespace ElroVan.ViewModels;
 
 internal class ReporteInventarioGeneralViewModel : BaseNotifyPropertyChanges
 {
+    private ObservableCollection<BodegaSoftlandModel> _Bodegas = [];
+    public ObservableCollection<BodegaSoftlandModel> Bodegas
+    {
+        get => _Bodegas;
+        set
+        {
+            _Bodegas = value;
+            OnPropertyChanged();
+        }
+    }
+
     private ObservableCollection<BodegaSoftlandModel> _BodegaSelected = [];
     public ObservableCollection<BodegaSoftlandModel> BodegaSelected
     {
@@ -14,6 +26,7 @@ internal class ReporteInventarioGeneralViewModel : BaseNotifyPropertyChanges
         {
             _BodegaSelected = value;
             OnPropertyChanged();
+            OnPropertyChanged(nameof(Bodega));
         }
     }
 
@@ -32,5 +45,9 @@ internal class ReporteInventarioGeneralViewModel : BaseNotifyPropertyChanges
 
     public ReporteInventarioGeneralViewModel()
     {
+        Task.Run(async () =>
+        {
+            Bodegas = new(await BodegaSoftlandService.GetBodegas());
+        });
     }
 }

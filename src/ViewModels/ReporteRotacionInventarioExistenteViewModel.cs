@@ -1,4 +1,5 @@
 using ElroVan.Core;
+using ElroVan.Core.Services;
 using ElroVan.Models;
 using System.Collections.ObjectModel;
 
@@ -6,6 +7,17 @@ namespace ElroVan.ViewModels;
 
 internal class ReporteRotacionInventarioExistenteViewModel : BaseNotifyPropertyChanges
 {
+    private ObservableCollection<BodegaSoftlandModel> _Bodegas = [];
+    public ObservableCollection<BodegaSoftlandModel> Bodegas
+    {
+        get => _Bodegas;
+        set
+        {
+            _Bodegas = value;
+            OnPropertyChanged();
+        }
+    }
+
     private ObservableCollection<BodegaSoftlandModel> _BodegaSelected = [];
     public ObservableCollection<BodegaSoftlandModel> BodegaSelected
     {
@@ -74,5 +86,9 @@ internal class ReporteRotacionInventarioExistenteViewModel : BaseNotifyPropertyC
 
     public ReporteRotacionInventarioExistenteViewModel()
     {
+        Task.Run(async () =>
+        {
+            Bodegas = new(await BodegaSoftlandService.GetBodegas());
+        });
     }
 }

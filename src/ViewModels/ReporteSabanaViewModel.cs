@@ -1,4 +1,5 @@
 using ElroVan.Core;
+using ElroVan.Core.Services;
 using ElroVan.Models;
 using System.Collections.ObjectModel;
 
@@ -24,6 +25,50 @@ internal class ReporteSabanaViewModel : BaseNotifyPropertyChanges
         set
         {
             _ResponsableGarantiasSelected = value;
+            OnPropertyChanged();
+        }
+    }
+
+    private List<GarantiaModel> _Garantias = [];
+    public List<GarantiaModel> Garantias
+    {
+        get => _Garantias;
+        set
+        {
+            _Garantias = value;
+            OnPropertyChanged();
+        }
+    }
+
+    private List<MarcaModel> _Marcas = [];
+    public List<MarcaModel> Marcas
+    {
+        get => _Marcas;
+        set
+        {
+            _Marcas = value;
+            OnPropertyChanged();
+        }
+    }
+
+    private List<EstadoModel> _Estados = [];
+    public List<EstadoModel> Estados
+    {
+        get => _Estados;
+        set
+        {
+            _Estados = value;
+            OnPropertyChanged();
+        }
+    }
+
+    private List<RazonModel> _Razones = [];
+    public List<RazonModel> Razones
+    {
+        get => _Razones;
+        set
+        {
+            _Razones = value;
             OnPropertyChanged();
         }
     }
@@ -63,5 +108,12 @@ internal class ReporteSabanaViewModel : BaseNotifyPropertyChanges
 
     public ReporteSabanaViewModel()
     {
+        Task.Run(async () =>
+        {
+            Garantias = [.. await ReporteService.GetGarantias()];
+            Marcas = [.. await ReporteService.GetMarcas()];
+            Estados = [.. await ReporteService.GetEstados()];
+            Razones = [.. await ReporteService.GetRazones()];
+        });
     }
 }

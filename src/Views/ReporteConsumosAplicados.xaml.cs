@@ -25,6 +25,21 @@ namespace ElroVan.Views
             
         }
 
+        private async void SearchButton_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (this.DataContext is ReporteConsumosAplicadosViewModel viewModel)
+                {
+                    await viewModel.Search();
+                }
+            }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show(ex.Message, "ERROR", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+        }
+
         private void ExcelButton_Click(object sender, RoutedEventArgs e)
         {
             try
