@@ -70,6 +70,28 @@ namespace ElroVan.Core.Services
         }
 
         /// <summary>
+        /// The price of every active article at each price level, from the level versions that
+        /// are active (ESTADO = 'A').
+        /// </summary>
+        public static async Task<IEnumerable<ListaPrecioModel>> GetListaPrecios()
+        {
+            var query = @"SELECT 
+	                        AP.NIVEL_PRECIO Nivel
+	                        , AP.PRECIO Precio
+	                        , AP.ARTICULO Articulo
+	                        , A.DESCRIPCION Descripcion
+	                        , AP.VERSION Version
+	                        , COALESCE(A.CODIGO_BARRAS_INVT, A.CODIGO_BARRAS_VENT) CodFabricante
+                        FROM {0}.ARTICULO_PRECIO AP WITH(NOLOCK)
+	                        INNER JOIN {0}.VERSION_NIVEL VN WITH(NOLOCK) ON VN.NIVEL_PRECIO = AP.NIVEL_PRECIO AND VN.MONEDA = AP.MONEDA AND VN.VERSION = AP.VERSION
+	                        INNER JOIN {0}.ARTICULO A WITH(NOLOCK) ON A.ARTICULO = AP.ARTICULO
+                        WHERE VN.ESTADO = 'A' AND A.ACTIVO = 'S'
+                        ORDER BY AP.ARTICULO, AP.NIVEL_PRECIO";
+
+            return await new SoftlandDatabaseManagerAsync().GetDataAsync<ListaPrecioModel>(query, new Dictionary<string, object>());
+        }
+
+        /// <summary>
         /// Substring search: codigo matches anywhere in the article code or either barcode. An
         /// empty codigo becomes "%%" and returns the whole catalogue.
         /// </summary>
