@@ -1,11 +1,60 @@
 using ElroVan.Core;
+using ElroVan.Core.Services;
+using ElroVan.Models;
+using System.Collections.ObjectModel;
+using System.Windows.Input;
 
 namespace ElroVan.ViewModels;
 
+/// <summary>
+/// View model for the delivery routes list.
+/// </summary>
 internal class EntregasViewModel : BaseNotifyPropertyChanges
 {
+    private ObservableCollection<RutaModel> _Rutas = [];
+    private bool _IsRefresh = false;
+
+    public ObservableCollection<RutaModel> Rutas
+    {
+        get => _Rutas;
+        set
+        {
+            _Rutas = value;
+            OnPropertyChanged();
+        }
+    }
+
+    public bool IsRefresh
+    {
+        get => _IsRefresh;
+        set
+        {
+            _IsRefresh = value;
+            OnPropertyChanged();
+        }
+    }
 
     public EntregasViewModel()
     {
+        // Loads on a worker thread so that constructing the view model does not wait for the data.
+        _ = Task.Run(async () =>
+        {
+            await RefreshAsync();
+        });
+    }
+
+    RelayCommand? _RefreshCommand;
+    public ICommand RefreshCommand => _RefreshCommand ??= new(param => Refresh());
+
+    private async void Refresh()
+    {
+        await RefreshAsync();
+    }
+
+    async Task RefreshAsync()
+    {
+        IsRefresh = true;
+        Rutas = new(await RutaDetalleService.GetRutas());
+        IsRefresh = false;
     }
 }

@@ -18,11 +18,6 @@ public partial class ConductoresView : Window
 
     }
 
-    private void GuardarButton_Click(object sender, RoutedEventArgs e)
-    {
-
-    }
-
     private void ConductoresDataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
     {
 

@@ -33,6 +33,14 @@ public partial class RutasCreateView : Window
 
     }
 
+    private async void GuardarButton_Click(object sender, RoutedEventArgs e)
+    {
+        if (DataContext is RutaCreateViewModel vm)
+        {
+            await vm.Guardar();
+        }
+    }
+
     /// <summary>
     /// Enter in the service-order box adds a detail row through the view model.
     /// </summary>
