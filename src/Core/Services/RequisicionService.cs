@@ -1,17 +1,99 @@
+using ElroVan.Core.Connections;
+using ElroVan.Core.Data;
+using ElroVan.Core.Functions;
 using ElroVan.Models;
+using System.Data;
+using System.Data.SqlClient;
 
 namespace ElroVan.Core.Services
 {
+    /// <summary>
+    /// Reads the requisition lines of a service order from JALNELIA. Each Requisicion row holds
+    /// in tipo how its parts leave: "C" by a consumption, "T" by a transfer.
+    /// </summary>
     internal class RequisicionService
     {
-        public static Task<IEnumerable<RequisicionJalneliaModel>> GetRequisiciones(int orden, string opcion)
+        /// <summary>
+        /// The lines with their article, warehouse, state and warranty, and the device of the
+        /// order (the first IMEI row, as BackOrderFacturacionService keeps one per order).
+        /// Callers add their own WHERE over R.
+        /// </summary>
+        internal const string SelectRequisiciones = @"SELECT
+                                                R.id_requisicion IdRequisicion
+                                                , CAST(R.fecha AS datetime) Fecha
+                                                , R.articulo Codigo
+                                                , A.FABRICANTE CodigoFabricante
+                                                , A.DESCRIPCION Descripcion
+                                                , R.cantidad Cantidad
+                                                , R.conjunto Conjunto
+                                                , R.id_bodega IdBodega
+                                                , B.codigo Bodega
+                                                , R.id_estado IdEstado
+                                                , E.estado Estado
+                                                , G.garantia Garantia
+                                                , I.imei Imei
+                                                , M.marca Marca
+                                                , MO.modelo Modelo
+                                            FROM Requisicion R WITH(NOLOCK)
+                                                LEFT JOIN Articulo A WITH(NOLOCK) ON A.ARTICULO = R.articulo
+                                                LEFT JOIN Bodega B WITH(NOLOCK) ON B.id_bodega = R.id_bodega
+                                                LEFT JOIN Estado E WITH(NOLOCK) ON E.id_estado = R.id_estado
+                                                LEFT JOIN Garantia G WITH(NOLOCK) ON G.id_garantia = R.id_garantia
+                                                LEFT JOIN (
+                                                    SELECT I.*, ROW_NUMBER() OVER (PARTITION BY I.id_orden ORDER BY I.id_imei) RowNumber
+                                                    FROM IMEI I WITH(NOLOCK)
+                                                ) I ON I.id_orden = R.id_orden AND I.RowNumber = 1
+                                                LEFT JOIN Marca M WITH(NOLOCK) ON M.id_marca = I.id_marca
+                                                LEFT JOIN Modelo MO WITH(NOLOCK) ON MO.id_modelo = I.id_modelo";
+
+        /// <summary>
+        /// The order's lines of one kind, opcion "C" (consumo) or "T" (traslado).
+        /// </summary>
+        public static async Task<IEnumerable<RequisicionJalneliaModel>> GetRequisiciones(int orden, string opcion)
         {
-            throw new NotImplementedException("#6");
+            using (ApplicationContext context = new ApplicationContext())
+            {
+                SettingsJalnelia? settings = context.SettingsJalnelia.FirstOrDefault();
+
+                if (settings is null)
+                    throw new Exception("Parametros de configuracion JALNELIA no estan definidos");
+
+                using (SqlDataConnection connection = new SqlDataConnection($"Data Source={settings.Servidor};Initial Catalog={settings.Database};User ID={settings.Username};Password={settings.Password}"))
+                {
+                    await connection.OpenAsync();
+                    using (SqlCommand command = connection.CreateCommand())
+                    {
+                        command.CommandText = $"{SelectRequisiciones} WHERE R.id_orden = @ORDEN AND R.tipo = @OPCION ORDER BY R.id_requisicion";
+                        command.CommandType = CommandType.Text;
+                        command.Parameters.AddWithValue("@ORDEN", orden);
+                        command.Parameters.AddWithValue("@OPCION", opcion);
+
+                        using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+                        {
+                            using (DataTable table = new DataTable())
+                            {
+                                adapter.Fill(table);
+                                return new DataTableToList().Transform<RequisicionJalneliaModel>(table);
+                            }
+                        }
+                    }
+                }
+            }
         }
 
-        public static Task<RequisicionExcelModel> GetExcelFormatRequisicion(int orden, string opcion)
+        /// <summary>
+        /// The order's lines of one kind with the order's device taken from them, for the PDFs.
+        /// </summary>
+        public static async Task<RequisicionExcelModel> GetExcelFormatRequisicion(int orden, string opcion)
         {
-            throw new NotImplementedException("#6");
+            var requisiciones = (await GetRequisiciones(orden, opcion)).ToList();
+            var primera = requisiciones.FirstOrDefault();
+
+            return new RequisicionExcelModel
+            {
+                OrdenServicio = new OrdenServicioJalneliaModel { OrdenServicio = orden, Marca = primera?.Marca, Modelo = primera?.Modelo, ImeiPri = primera?.Imei },
+                Requisiciones = requisiciones
+            };
         }
     }
 }
