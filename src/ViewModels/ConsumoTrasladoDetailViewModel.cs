@@ -34,12 +34,13 @@ internal class ConsumoTrasladoDetailViewModel : BaseNotifyPropertyChanges
         }
     }
 
-    public ConsumosModel Consumo { get; set; }
+    public ConsumosModel? Consumo { get; set; }
 
-    public ConsumoTrasladoDetailViewModel(int orden, string opcion) 
+    public ConsumoTrasladoDetailViewModel(int orden, string opcion, ConsumosModel? consumo = null) 
     {
-        // Consumo is still null while the constructor runs unless this task starts after the
-        // caller sets it; otherwise requisitions come from orden and opcion.
+        // Consumo is set before the task starts, so a consumption's own detail is read first;
+        // without one (a transfer) the requisitions come from orden and opcion.
+        Consumo = consumo;
         _ = Task.Run(async () =>
         {
             if (Consumo != null) 

@@ -26,10 +26,7 @@ namespace ElroVan.Views
     new ConsumoDetailView()
     {
     Consumo = selectedItem,
-    DataContext = ((object) new ConsumoTrasladoDetailViewModel(selectedItem.Orden, "C")
-    {
-    Consumo = selectedItem
-    })
+    DataContext = ((object) new ConsumoTrasladoDetailViewModel(selectedItem.Orden, "C", selectedItem))
     }.Show();
   }
 
