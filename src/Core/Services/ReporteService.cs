@@ -192,26 +192,11 @@ namespace ElroVan.Core.Services
         /// </summary>
         public static async Task<IEnumerable<RequisicionAsignadaTecnicoModel>> GetRequisicionesAsignadasTecnicos(DateTime? inicio, DateTime? final)
         {
-            return await GetJalneliaAsync<RequisicionAsignadaTecnicoModel>(@"SELECT 
-	                R.fecha Fecha
-	                , I.id_orden OrdenServicio
-	                , R.codigo Articulo
-	                , R.codigo_fabricante CodigoFabricante
-	                , R.descripcion Descripcion
-	                , R.cantidad Cantidad
-	                , MA.nombre Marca
-	                , MO.nombre Modelo
-	                , E.nombre Estado
-	                , T.nombre Tecnico
-                FROM Requisicion R WITH(NOLOCK)
-	                INNER JOIN IMEI I WITH(NOLOCK) ON I.id_imei = R.id_imei
-	                INNER JOIN Tecnico T WITH(NOLOCK) ON T.id_tecnico = I.id_tecnico
-	                LEFT JOIN Marca MA WITH(NOLOCK) ON MA.id_marca = I.id_marca
-	                LEFT JOIN Modelo MO WITH(NOLOCK) ON MO.id_modelo = I.id_modelo
-	                LEFT JOIN Estado E WITH(NOLOCK) ON E.id_estado = I.id_estado
-                WHERE (@FechaInicio IS NULL OR R.fecha >= @FechaInicio)
+            return await GetJalneliaAsync<RequisicionAsignadaTecnicoModel>($@"{RequisicionService.SelectRequisiciones}
+                WHERE R.tecnico IS NOT NULL
+	                AND (@FechaInicio IS NULL OR R.fecha >= @FechaInicio)
 	                AND (@FechaFinal IS NULL OR R.fecha < DATEADD(DAY, 1, @FechaFinal))
-                ORDER BY R.fecha, I.id_orden", Fechas(inicio, final));
+                ORDER BY R.fecha, R.id_orden", Fechas(inicio, final));
         }
 
         /// <summary>
@@ -227,16 +212,23 @@ namespace ElroVan.Core.Services
 	                C.Orden
 	                , C.FchAplicacion FechaAplicacion
 	                , C.NumeroAplicacion ConsumoSoftland
-	                , CD.Cantidad
-	                , CD.Articulo
-	                , CD.CodigoFabricante
-	                , CD.Descripcion
+	                , R.cantidad Cantidad
+	                , R.articulo Articulo
+	                , A.CodigoFabricante
+	                , A.Descripcion
 	                , C.UsuarioAplicacion Usuario
 	                , C.Tecnico
-	                , CD.Marca
-	                , CD.Costo
+	                , M.nombre Marca
+	                , A.Costo
                 FROM Consumo C WITH(NOLOCK)
 	                INNER JOIN ConsumoDetalle CD WITH(NOLOCK) ON CD.ConsumoId = C.ConsumoId
+	                INNER JOIN Requisicion R WITH(NOLOCK) ON R.id_requisicion = CD.IdRequisicion
+	                LEFT JOIN Articulo A WITH(NOLOCK) ON A.Articulo = R.articulo
+	                LEFT JOIN (
+		                SELECT I.id_orden, I.id_marca, ROW_NUMBER() OVER (PARTITION BY I.id_orden ORDER BY I.id_imei) RowNumber
+		                FROM IMEI I WITH(NOLOCK)
+	                ) I ON I.id_orden = C.Orden AND I.RowNumber = 1
+	                LEFT JOIN Marca M WITH(NOLOCK) ON M.id_marca = I.id_marca
                 WHERE (@FechaInicio IS NULL OR C.FchAplicacion >= @FechaInicio)
 	                AND (@FechaFinal IS NULL OR C.FchAplicacion < DATEADD(DAY, 1, @FechaFinal))
 	                AND (@Usuario IS NULL OR C.UsuarioAplicacion = @Usuario)

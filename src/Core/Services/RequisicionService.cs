@@ -14,28 +14,31 @@ namespace ElroVan.Core.Services
     internal class RequisicionService
     {
         /// <summary>
-        /// The lines with their article, warehouse, state and warranty, and the device of the
-        /// order (the first IMEI row, as BackOrderFacturacionService keeps one per order).
-        /// Callers add their own WHERE over R.
+        /// The lines with their order, article, technician, warehouse, state and warranty, and the
+        /// device of the order (the first IMEI row, as BackOrderFacturacionService keeps one per
+        /// order). Callers add their own WHERE over R.
         /// </summary>
         internal const string SelectRequisiciones = @"SELECT
                                                 R.id_requisicion IdRequisicion
+                                                , R.id_orden OrdenServicio
+                                                , R.articulo Articulo
+                                                , R.tecnico Tecnico
                                                 , CAST(R.fecha AS datetime) Fecha
                                                 , R.articulo Codigo
-                                                , A.FABRICANTE CodigoFabricante
-                                                , A.DESCRIPCION Descripcion
+                                                , A.CodigoFabricante CodigoFabricante
+                                                , A.Descripcion Descripcion
                                                 , R.cantidad Cantidad
                                                 , R.conjunto Conjunto
                                                 , R.id_bodega IdBodega
                                                 , B.codigo Bodega
                                                 , R.id_estado IdEstado
-                                                , E.estado Estado
-                                                , G.garantia Garantia
+                                                , E.nombre Estado
+                                                , G.nombre Garantia
                                                 , I.imei Imei
-                                                , M.marca Marca
-                                                , MO.modelo Modelo
+                                                , M.nombre Marca
+                                                , MO.nombre Modelo
                                             FROM Requisicion R WITH(NOLOCK)
-                                                LEFT JOIN Articulo A WITH(NOLOCK) ON A.ARTICULO = R.articulo
+                                                LEFT JOIN Articulo A WITH(NOLOCK) ON A.Articulo = R.articulo
                                                 LEFT JOIN Bodega B WITH(NOLOCK) ON B.id_bodega = R.id_bodega
                                                 LEFT JOIN Estado E WITH(NOLOCK) ON E.id_estado = R.id_estado
                                                 LEFT JOIN Garantia G WITH(NOLOCK) ON G.id_garantia = R.id_garantia

@@ -22,19 +22,19 @@ namespace ElroVan.Core.Services
                                                 , O.orden_manual OrdenManual
                                                 , CLI.nombre_cliente Cliente
                                                 , CAST(I.fecha AS datetime) Fecha
-                                                , MA.marca Marca
-                                                , MO.modelo Modelo
+                                                , MA.nombre Marca
+                                                , MO.nombre Modelo
                                                 , I.imei ImeiPri
                                                 , I.numero_serie NumeroSerie
                                                 , I.detalle_reparacion DetalleReparacion
-                                                , I.accesorios Accesorios
+                                                , I.accesorio Accesorios
                                                 , I.estado_fisico EstadoFisico
-                                                , E.estado Estado
-                                                , R.razon Razon
+                                                , E.nombre Estado
+                                                , R.nombre Razon
                                                 , I.presupuesto Presupuesto
                                                 , I.costo_mano_obra CostoManoObra
                                                 , I.costo_repuesto CostoRepuesto
-                                                , G.garantia Garantia
+                                                , G.nombre Garantia
                                                 , RG.nombre ResponsableGarantia
                                             FROM Orden O WITH(NOLOCK)
                                                 LEFT JOIN IMEI I WITH(NOLOCK) ON I.id_orden = O.id_orden
@@ -44,7 +44,7 @@ namespace ElroVan.Core.Services
                                                 LEFT JOIN Estado E WITH(NOLOCK) ON E.id_estado = I.id_estado
                                                 LEFT JOIN Razon R WITH(NOLOCK) ON R.id_razon = I.id_razon
                                                 LEFT JOIN Garantia G WITH(NOLOCK) ON G.id_garantia = I.id_garantia
-                                                LEFT JOIN ResponsableGarantia RG WITH(NOLOCK) ON RG.id_responsable = I.id_responsable_garantia";
+                                                LEFT JOIN ResponsableGarantia RG WITH(NOLOCK) ON RG.id_responsable = I.id_responsable";
 
         /// <summary>
         /// Lists every route, newest first, with the id and name of its driver and the id and plate
