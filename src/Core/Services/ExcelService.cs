@@ -146,54 +146,139 @@ namespace ElroVan.Core.Services
             Process.Start("explorer.exe", fileNameWithLocation);
         }
 
+        /// <summary>
+        /// Cell formats by index: 0 default, 1 body (bordered), 2 header (bold, gray fill,
+        /// bordered), 3 number (#,##0.00), 4 date (built-in short date, for the Date cells).
+        /// </summary>
         private static Stylesheet GenerateStyleSheet()
         {
-            throw new NotImplementedException("#3");
+            return new Stylesheet(
+                new Fonts(new Font(), new Font(new Bold())),
+                GenerateFills(),
+                new Borders(new Border(), ThinBorder()),
+                new CellFormats(
+                    new CellFormat(),
+                    new CellFormat { BorderId = 1, ApplyBorder = true },
+                    new CellFormat { FontId = 1, FillId = 2, BorderId = 1, ApplyFont = true, ApplyFill = true, ApplyBorder = true },
+                    new CellFormat { NumberFormatId = 4, BorderId = 1, ApplyNumberFormat = true, ApplyBorder = true },
+                    new CellFormat { NumberFormatId = 14, BorderId = 1, ApplyNumberFormat = true, ApplyBorder = true }));
         }
 
+        /// <summary>
+        /// Cell formats by index: 0 default, 1 item (bordered), 2 column header (bold, gray fill,
+        /// bordered, centered), 3 title (bold, 14 pt, centered), 4 signature line (bottom border).
+        /// </summary>
         private static Stylesheet GenerateStyleSheetRequisicion()
         {
-            throw new NotImplementedException("#3");
+            return new Stylesheet(
+                new Fonts(new Font(), new Font(new Bold()), new Font(new Bold(), new FontSize { Val = 14 })),
+                GenerateFills(),
+                new Borders(new Border(), ThinBorder(), new Border(new LeftBorder(), new RightBorder(), new TopBorder(),
+                    new BottomBorder { Style = BorderStyleValues.Thin }, new DiagonalBorder())),
+                new CellFormats(
+                    new CellFormat(),
+                    new CellFormat { BorderId = 1, ApplyBorder = true },
+                    new CellFormat(new Alignment { Horizontal = HorizontalAlignmentValues.Center }) { FontId = 1, FillId = 2, BorderId = 1, ApplyFont = true, ApplyFill = true, ApplyBorder = true, ApplyAlignment = true },
+                    new CellFormat(new Alignment { Horizontal = HorizontalAlignmentValues.Center }) { FontId = 2, ApplyFont = true, ApplyAlignment = true },
+                    new CellFormat { BorderId = 2, ApplyBorder = true }));
         }
 
+        // Excel expects the first two fills to be None and Gray125; the third is the header fill.
+        private static Fills GenerateFills()
+        {
+            return new Fills(
+                new Fill(new PatternFill { PatternType = PatternValues.None }),
+                new Fill(new PatternFill { PatternType = PatternValues.Gray125 }),
+                new Fill(new PatternFill(new ForegroundColor { Rgb = "FFD9D9D9" }) { PatternType = PatternValues.Solid }));
+        }
+
+        private static Border ThinBorder()
+        {
+            return new Border(
+                new LeftBorder { Style = BorderStyleValues.Thin },
+                new RightBorder { Style = BorderStyleValues.Thin },
+                new TopBorder { Style = BorderStyleValues.Thin },
+                new BottomBorder { Style = BorderStyleValues.Thin },
+                new DiagonalBorder());
+        }
+
+        /// <summary>One column per width, from column A on.</summary>
+        private static Columns Widths(params double[] widths)
+        {
+            var columns = new Columns();
+            for (uint i = 0; i < widths.Length; i++)
+                columns.Append(new Column { Min = i + 1, Max = i + 1, Width = widths[i], CustomWidth = true });
+            return columns;
+        }
+
+        // Shared by ExportArticulos (ARTICULO, CODIGO FABRICANTE, DESCRIPCION, one column per
+        // warehouse) and ExportarListaPrecios (NIVEL, ARTICULO, DESCRIPCION, PRECIO, VERSION).
         private static Columns GenerateColumns()
         {
-            throw new NotImplementedException("#3");
+            var columns = Widths(20, 22, 50);
+            columns.Append(new Column { Min = 4, Max = 40, Width = 15, CustomWidth = true });
+            return columns;
         }
 
+        // CANT., COD, COD FABRICANTE, DESCRIPCION and its four merged blanks, ESTADO, REPUESTO
+        // BUENO, REPUESTO MALO.
         private static Columns GenerateColumnsRequisiciones()
         {
-            throw new NotImplementedException("#3");
+            return Widths(17, 15, 20, 12, 12, 12, 12, 12, 15, 18, 18);
         }
 
+        /// <summary>
+        /// Merges for ExportRequisicion: the title across A1:K1, DESCRIPCION over D:H on the
+        /// header row 8 and on the item rows 9 to 8 + itemCount, and the signature lines over
+        /// B:D on rows 10, 12 and 14 + itemCount.
+        /// </summary>
         private static MergeCells GenerateMergeCells(int itemCount)
         {
-            throw new NotImplementedException("#3");
+            var merges = new MergeCells(new MergeCell { Reference = "A1:K1" });
+            for (int row = 8; row <= 8 + itemCount; row++)
+                merges.Append(new MergeCell { Reference = $"D{row}:H{row}" });
+            foreach (int row in new[] { 10, 12, 14 })
+                merges.Append(new MergeCell { Reference = $"B{row + itemCount}:D{row + itemCount}" });
+            return merges;
         }
 
+        // Shared by sheets of 10, 14 and 21 columns whose headings differ, so one width for all.
         private static Columns GenerateColumnsRequisicionesAsignadasTecnicos()
         {
-            throw new NotImplementedException("#3");
+            return new Columns(new Column { Min = 1, Max = 21, Width = 20, CustomWidth = true });
         }
 
         private static Columns GenerateColumnsReporteConsumosAplicados()
         {
-            throw new NotImplementedException("#3");
+            return Widths(12, 12, 20, 20, 15, 20, 20, 50, 15, 15);
         }
 
         private static Columns GenerateCotizacionesColumns()
         {
-            throw new NotImplementedException("#3");
+            return Widths(12, 20, 12, 35, 30, 20, 20, 50, 12, 15);
         }
 
-        private static MergeCells MergeCellCotizaciones(IEnumerable<CotizacionesExcelModel> data)
+        /// <summary>
+        /// Merges FECHA to LUGAR DE COMPRA (A:E) over the consecutive rows of one quotation; data
+        /// rows start at row 2. Returns null when no quotation spans two rows, since an empty
+        /// mergeCells element is not valid, and InsertAfter then adds nothing.
+        /// </summary>
+        private static MergeCells? MergeCellCotizaciones(IEnumerable<CotizacionesExcelModel> data)
         {
-            throw new NotImplementedException("#3");
+            var merges = new MergeCells();
+            var ids = data.Select(x => x?.CotizacionId).ToList();
+            for (int i = 0, j; i < ids.Count; i = j)
+            {
+                for (j = i + 1; j < ids.Count && ids[j] == ids[i]; j++) { }
+                if (ids[i] != null && j - i > 1)
+                    merges.Append(new MergeCell { Reference = $"A{i + 2}:E{j + 1}" });
+            }
+            return merges.HasChildren ? merges : null;
         }
 
         private static Columns GenerateBakOrderColumns()
         {
-            throw new NotImplementedException("#3");
+            return Widths(16, 16, 16, 40, 20, 25);
         }
     }
 }
