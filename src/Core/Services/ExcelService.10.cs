@@ -184,8 +184,8 @@ internal partial class ExcelService
                     StyleIndex = 1
                 };
 
-                // The number is formatted with the current culture, so a decimal comma (for
-                // example 12,5) can reach a Number cell. A null quantity writes an empty value.
+                // The price is formatted with the invariant culture, so no decimal comma (for
+                // example 12,5) reaches a Number cell. A null item writes an empty value.
                 Cell cantidad = new()
                 {
                     CellValue = new CellValue($"{item?.Cantidad}"),
@@ -195,7 +195,7 @@ internal partial class ExcelService
 
                 Cell precio = new()
                 {
-                    CellValue = new CellValue($"{item?.PrecioVenta}"),
+                    CellValue = new CellValue(FormattableString.Invariant($"{item?.PrecioVenta}")),
                     DataType = CellValues.Number,
                     StyleIndex = 3
                 };

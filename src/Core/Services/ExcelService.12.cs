@@ -80,9 +80,9 @@ namespace ElroVan.Core.Services
                             new Cell { DataType = CellValues.String, CellValue = new CellValue($"{detalle?.EstadoFisico ?? ""}"), StyleIndex = 1 },
                             new Cell { DataType = CellValues.String, CellValue = new CellValue($"{detalle?.Estado ?? ""}"), StyleIndex = 1 },
                             new Cell { DataType = CellValues.String, CellValue = new CellValue($"{detalle?.Razon ?? ""}"), StyleIndex = 1 },
-                            new Cell { DataType = CellValues.Number, CellValue = new CellValue($"{detalle?.Presupuesto}"), StyleIndex = 3 },
-                            new Cell { DataType = CellValues.Number, CellValue = new CellValue($"{detalle?.CostoManoObra}"), StyleIndex = 3 },
-                            new Cell { DataType = CellValues.Number, CellValue = new CellValue($"{detalle?.CostoRepuesto}"), StyleIndex = 3 },
+                            new Cell { DataType = CellValues.Number, CellValue = new CellValue(FormattableString.Invariant($"{detalle?.Presupuesto}")), StyleIndex = 3 },
+                            new Cell { DataType = CellValues.Number, CellValue = new CellValue(FormattableString.Invariant($"{detalle?.CostoManoObra}")), StyleIndex = 3 },
+                            new Cell { DataType = CellValues.Number, CellValue = new CellValue(FormattableString.Invariant($"{detalle?.CostoRepuesto}")), StyleIndex = 3 },
                             new Cell { DataType = CellValues.String, CellValue = new CellValue($"{detalle?.Garantia ?? ""}"), StyleIndex = 1 },
                             new Cell { DataType = CellValues.String, CellValue = new CellValue($"{detalle?.ResponsableGarantia ?? ""}"), StyleIndex = 1 }
                         );

@@ -77,7 +77,7 @@ internal partial class ExcelService
         
         Row rowOds5 = new Row(
             new Cell() { CellValue = new CellValue("NUMERO SERIE:"), DataType = CellValues.String},
-            new Cell() { CellValue = new CellValue(requisicion.OrdenServicio.NumeroSerie ?? "")},
+            new Cell() { CellValue = new CellValue(requisicion.OrdenServicio.NumeroSerie ?? ""), DataType = CellValues.String },
             new Cell(),
             new Cell(),
             new Cell() { CellValue = new CellValue("TECNICO:"), DataType = CellValues.String},

@@ -174,19 +174,19 @@ namespace ElroVan.Core.Services
                            },
                            new Cell()
                            {
-                               CellValue = new CellValue($"{item?.CantidadDisponible}"),
+                               CellValue = new CellValue(FormattableString.Invariant($"{item?.CantidadDisponible}")),
                                DataType = CellValues.Number,
                                StyleIndex = 1
                            },
                            new Cell()
                            {
-                               CellValue = new CellValue($"{item?.CostoPromedioLocal}"),
+                               CellValue = new CellValue(FormattableString.Invariant($"{item?.CostoPromedioLocal}")),
                                DataType = CellValues.Number,
                                StyleIndex = 1
                            },
                            new Cell()
                            {
-                               CellValue = new CellValue($"{item?.CostoTotal}"),
+                               CellValue = new CellValue(FormattableString.Invariant($"{item?.CostoTotal}")),
                                DataType = CellValues.Number,
                                StyleIndex = 1
                            },

@@ -311,6 +311,7 @@ namespace ElroVan.Core.Services
                             DataType = CellValues.Number,
                             StyleIndex = 1
                         },
+                        new Cell { CellValue = new CellValue("0"), DataType = CellValues.Number, StyleIndex = 1 }, // AJUSTES POR CONSUMOS
                         new Cell
                         {
                             CellValue = new CellValue(""),

@@ -314,26 +314,27 @@ namespace ElroVan.Core.Services
                         StyleIndex= 1
                     };
 
-                    // Numeric cells interpolate the value with the current culture's formatting,
-                    // and a null value becomes an empty string in a Number cell. The same applies
-                    // to Costo, CostoRepuesto, Nivel, CobroGarantia, ValorFacturado and Dias.
+                    // Decimal cells are written with the invariant culture, so a Number cell always
+                    // gets a decimal point, and a null value becomes an empty string in a Number
+                    // cell. The same applies to Costo, CostoRepuesto, Nivel, CobroGarantia,
+                    // ValorFacturado and Dias.
                     var presupuesto = new DocumentFormat.OpenXml.Spreadsheet.Cell()
                     {
-                        CellValue = new CellValue($"{item?.Presupuesto}"),
+                        CellValue = new CellValue(FormattableString.Invariant($"{item?.Presupuesto}")),
                         DataType = CellValues.Number,
                         StyleIndex= 1
                     };
 
                     var costoReparacion = new DocumentFormat.OpenXml.Spreadsheet.Cell()
                     {
-                        CellValue = new CellValue($"{item?.Costo}"),
+                        CellValue = new CellValue(FormattableString.Invariant($"{item?.Costo}")),
                         DataType = CellValues.Number,
                         StyleIndex= 1
                     };
 
                     var costoRepuesto = new DocumentFormat.OpenXml.Spreadsheet.Cell()
                     {
-                        CellValue = new CellValue($"{item?.CostoRepuesto}"),
+                        CellValue = new CellValue(FormattableString.Invariant($"{item?.CostoRepuesto}")),
                         DataType = CellValues.Number,
                         StyleIndex= 1
                     };
@@ -375,7 +376,7 @@ namespace ElroVan.Core.Services
 
                     var cobroGarantia = new DocumentFormat.OpenXml.Spreadsheet.Cell()
                     {
-                        CellValue = new CellValue($"{item?.CobroGarantia}"),
+                        CellValue = new CellValue(FormattableString.Invariant($"{item?.CobroGarantia}")),
                         DataType = CellValues.Number,
                         StyleIndex= 1
                     };
@@ -492,7 +493,7 @@ namespace ElroVan.Core.Services
 
                     var valorFacturaEntrega = new DocumentFormat.OpenXml.Spreadsheet.Cell()
                     {
-                        CellValue = new CellValue($"{item?.ValorFacturado}"),
+                        CellValue = new CellValue(FormattableString.Invariant($"{item?.ValorFacturado}")),
                         DataType = CellValues.Number,
                         StyleIndex= 1
                     };

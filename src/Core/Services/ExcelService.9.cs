@@ -72,9 +72,8 @@ namespace ElroVan.Core.Services
 
                     var consumo = new Cell { CellValue = new CellValue($"{item?.ConsumoSoftland}"), DataType = CellValues.String, StyleIndex = 1 };
 
-                    // Number cells take the value through string interpolation, which uses the
-                    // current culture; a decimal comma in the text would not read as a number in
-                    // the file.
+                    // The cost goes through invariant interpolation: a decimal comma in the text
+                    // would not read as a number in the file.
                     var cant = new Cell { CellValue = new CellValue($"{item?.Cantidad}"), DataType = CellValues.Number, StyleIndex = 3 };
 
                     var articulo = new Cell { CellValue = new CellValue($"{item?.Articulo}"), DataType = CellValues.String, StyleIndex = 1 };
@@ -83,7 +82,7 @@ namespace ElroVan.Core.Services
 
                     var desc = new Cell { CellValue = new CellValue($"{desSanitized}"), DataType = CellValues.String, StyleIndex = 1 };
 
-                    var costo = new Cell { CellValue = new CellValue($"{item?.Costo}"), DataType = CellValues.Number, StyleIndex = 3 };
+                    var costo = new Cell { CellValue = new CellValue(FormattableString.Invariant($"{item?.Costo}")), DataType = CellValues.Number, StyleIndex = 3 };
 
                     var marca = new Cell { CellValue = new CellValue($"{item?.Marca}"), DataType = CellValues.String, StyleIndex = 1 };
 

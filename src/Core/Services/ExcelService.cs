@@ -117,7 +117,7 @@ namespace ElroVan.Core.Services
                         // Stock is looked up per product and warehouse; when no record matches,
                         // the interpolated value is empty, leaving a blank numeric cell for that
                         // warehouse.
-                        row.Append(new Cell { CellValue = new($"{existencias.Where(x => x.Articulo.Equals(Articulo?.Articulo) && x.Bodega.Equals(bodega.Codigo))?.FirstOrDefault()?.Disponible}"), DataType = CellValues.Number, StyleIndex = (UInt32Value)1U });
+                        row.Append(new Cell { CellValue = new(FormattableString.Invariant($"{existencias.Where(x => x.Articulo.Equals(Articulo?.Articulo) && x.Bodega.Equals(bodega.Codigo))?.FirstOrDefault()?.Disponible}")), DataType = CellValues.Number, StyleIndex = (UInt32Value)1U });
                     }
 
                     worksheetPart.Worksheet.GetFirstChild<SheetData>()?.Append(row);
