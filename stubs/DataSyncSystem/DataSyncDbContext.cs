@@ -9,6 +9,6 @@ public class DataSyncDbContext : DbContext
 {
     protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
     {
-        optionsBuilder.UseSqlite("Data Source=DataSync.db");
+        optionsBuilder.UseSqlite($"Data Source={Path.Combine(AppContext.BaseDirectory, "DataSync.db")}");
     }
 }

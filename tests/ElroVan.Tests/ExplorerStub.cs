@@ -21,8 +21,8 @@ internal static class ExplorerStub
                 Environment.SetEnvironmentVariable("EXPLORER_LOG", log);
                 export();
 
-                // The script runs in its own process: wait for the line it writes.
-                for (int i = 0; i < 100 && !File.Exists(log); i++)
+                // The script runs in its own process: wait until its whole line is in the log.
+                for (int i = 0; i < 200 && !(File.Exists(log) && File.ReadAllText(log).EndsWith('\n')); i++)
                     Thread.Sleep(50);
 
                 return File.ReadAllLines(log).Last();

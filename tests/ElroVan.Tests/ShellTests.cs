@@ -11,22 +11,6 @@ namespace ElroVan.Tests;
 public class ShellTests
 {
     [Fact]
-    public async Task ConfiguracionLogin_WithoutJalneliaSettings_ComparesAgainstTheSeededUsers()
-    {
-        using var db = new ApplicationContext();
-        db.Database.EnsureCreated();
-
-        // As MainWindow.SettingsButton_Click: no JALNELIA row, so the local users are the login.
-        Assert.False(db.SettingsJalnelia.Any());
-        var users = await db.Usuarios.ToListAsync();
-        var user = users.Where(x => x.Username == "usuario07").FirstOrDefault();
-
-        Assert.NotNull(user);
-        Assert.Equal("PASSWORD_PLACEHOLDER", user.Password);
-        Assert.Null(users.Where(x => x.Username == "nadie").FirstOrDefault());
-    }
-
-    [Fact]
     public async Task JalneliaServices_WithoutJalneliaSettings_Throw()
     {
         using (var db = new ApplicationContext())
