@@ -75,7 +75,8 @@ public partial class MainWindow : Window
 
                             authenticated = user.Password?.Equals(dialog.Password) ?? false;
                             context.Autenticado = authenticated;
-                            SetUsuarioAutenticado(user);
+                            if (authenticated)
+                                SetUsuarioAutenticado(user);
                         }                      
                     } else
                     {
@@ -91,7 +92,8 @@ public partial class MainWindow : Window
                             {
                                 authenticated = user.Password.Equals(dialog.Password);
                                 context.Autenticado = authenticated;
-                                SetUsuarioAutenticado(new UsuarioJalneliaModel() { Nombre = user.Nombre, Username = user.Username, UserLevelId = -1});           
+                                if (authenticated)
+                                    SetUsuarioAutenticado(new UsuarioJalneliaModel() { Nombre = user.Nombre, Username = user.Username, UserLevelId = -1});           
                             }
                         }
                     }                    
@@ -223,7 +225,15 @@ public partial class MainWindow : Window
 
             if (dialog_result.HasValue && dialog_result.Value)
             {
-                var user = UsuarioService.GetUsuario(dialog?.Username ?? string.Empty);
+                UsuarioJalneliaModel? user = null;
+                try
+                {
+                    user = UsuarioService.GetUsuario(dialog?.Username ?? string.Empty);
+                }
+                catch (Exception)
+                {
+                    // Without JALNELIA settings or connection the log-in is refused below.
+                }
 
                 if (user != null && string.Equals(user.Password, dialog?.Password))
                 {
