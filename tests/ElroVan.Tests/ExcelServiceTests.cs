@@ -72,7 +72,7 @@ public class ExcelServiceTests
     {
         var requisicion = new RequisicionExcelModel
         {
-            OrdenServicio = new() { OrdenServicio = 1234, Fecha = Dia, Marca = "SAMSUNG", NumeroSerie = "R58M12AB", Tecnico = "JUAN" },
+            OrdenServicio = new() { OrdenServicio = 1234, Fecha = Dia, Marca = "SAMSUNG", Garantia = "FABRICA", Modelo = "A52", ImeiPri = "3550", ImeiSec = "3551", NumeroSerie = "R58M12AB", Tecnico = "JUAN" },
             Requisiciones = [new() { Cantidad = 2, Codigo = "C1", CodigoFabricante = "F1", Descripcion = "FLEX" + Bad, Estado = "NUEVO" },
                              new() { Cantidad = 1, Codigo = "C2", CodigoFabricante = "F2", Descripcion = "TAPA", Estado = "USADO" }]
         };
@@ -81,8 +81,10 @@ public class ExcelServiceTests
 
         Assert.Equal("REQUISICIONES ODS 1234", book.Name);
         Assert.Equal("REQUISICION DE REPUESTOS", book["A1"]);
-        Assert.Equal("R58M12AB", book["B6"]);
-        Assert.Equal("JUAN", book["F6"]);
+        // Every header cell holds the order's own value.
+        Assert.EndsWith("2025", book["B2"]);
+        Assert.Equal(["1234", "SAMSUNG", "FABRICA", "A52"], new[] { book["B3"], book["F3"], book["B4"], book["F4"] });
+        Assert.Equal(["3550", "3551", "R58M12AB", "JUAN"], new[] { book["B5"], book["F5"], book["B6"], book["F6"] });
         Assert.Equal(["CANT.", "COD", "COD FABRICANTE", "DESCRIPCION", "", "", "", "", "ESTADO", "REPUESTO BUENO", "REPUESTO MALO"], book.Rows[7]);
         Assert.Equal(("2", "C1", "FLEX", "NUEVO"), (book["A9"], book["B9"], book["D9"], book["I9"]));
         Assert.Equal(("TAPA", "USADO"), (book["D10"], book["I10"]));

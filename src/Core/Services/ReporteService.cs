@@ -48,7 +48,7 @@ namespace ElroVan.Core.Services
 	                , T.nombre Tecnico
 	                , I.falla Falla
 	                , I.presupuesto Presupuesto
-	                , I.costo Costo
+	                , I.costo_mano_obra Costo
 	                , I.costo_repuesto CostoRepuesto
 	                , I.descripcion Descripcion
 	                , I.fecha Fecha

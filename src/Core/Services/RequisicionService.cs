@@ -85,17 +85,14 @@ namespace ElroVan.Core.Services
         }
 
         /// <summary>
-        /// The order's lines of one kind with the order's device taken from them, for the PDFs.
+        /// The service order and its lines of one kind, for the requisition sheet and the PDFs.
         /// </summary>
         public static async Task<RequisicionExcelModel> GetExcelFormatRequisicion(int orden, string opcion)
         {
-            var requisiciones = (await GetRequisiciones(orden, opcion)).ToList();
-            var primera = requisiciones.FirstOrDefault();
-
             return new RequisicionExcelModel
             {
-                OrdenServicio = new OrdenServicioJalneliaModel { OrdenServicio = orden, Marca = primera?.Marca, Modelo = primera?.Modelo, ImeiPri = primera?.Imei },
-                Requisiciones = requisiciones
+                OrdenServicio = await RutaDetalleService.GetOrdenServicio(orden) ?? new OrdenServicioJalneliaModel { OrdenServicio = orden },
+                Requisiciones = (await GetRequisiciones(orden, opcion)).ToList()
             };
         }
     }

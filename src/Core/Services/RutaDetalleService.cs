@@ -14,8 +14,9 @@ namespace ElroVan.Core.Services
     internal class RutaDetalleService
     {
         /// <summary>
-        /// The service-order columns the route grid and ExportRuta show, one row per IMEI row of the
-        /// order; the caller appends its own join and WHERE.
+        /// The service-order columns the route grid, ExportRuta and the requisition sheet show, from
+        /// the first IMEI row of the order (as RequisicionService.SelectRequisiciones keeps one);
+        /// the caller appends its own join and WHERE.
         /// </summary>
         private const string OrdenServicioSelect = @"SELECT 
                                                 O.id_orden OrdenServicio
@@ -25,6 +26,7 @@ namespace ElroVan.Core.Services
                                                 , MA.nombre Marca
                                                 , MO.nombre Modelo
                                                 , I.imei ImeiPri
+                                                , I.imei2 ImeiSec
                                                 , I.numero_serie NumeroSerie
                                                 , I.detalle_reparacion DetalleReparacion
                                                 , I.accesorio Accesorios
@@ -36,15 +38,20 @@ namespace ElroVan.Core.Services
                                                 , I.costo_repuesto CostoRepuesto
                                                 , G.nombre Garantia
                                                 , RG.nombre ResponsableGarantia
+                                                , T.nombre Tecnico
                                             FROM Orden O WITH(NOLOCK)
-                                                LEFT JOIN IMEI I WITH(NOLOCK) ON I.id_orden = O.id_orden
+                                                LEFT JOIN (
+                                                    SELECT I.*, ROW_NUMBER() OVER (PARTITION BY I.id_orden ORDER BY I.id_imei) RowNumber
+                                                    FROM IMEI I WITH(NOLOCK)
+                                                ) I ON I.id_orden = O.id_orden AND I.RowNumber = 1
                                                 LEFT JOIN Cliente CLI WITH(NOLOCK) ON CLI.id_cliente = I.id_cliente
                                                 LEFT JOIN Marca MA WITH(NOLOCK) ON MA.id_marca = I.id_marca
                                                 LEFT JOIN Modelo MO WITH(NOLOCK) ON MO.id_modelo = I.id_modelo
                                                 LEFT JOIN Estado E WITH(NOLOCK) ON E.id_estado = I.id_estado
                                                 LEFT JOIN Razon R WITH(NOLOCK) ON R.id_razon = I.id_razon
                                                 LEFT JOIN Garantia G WITH(NOLOCK) ON G.id_garantia = I.id_garantia
-                                                LEFT JOIN ResponsableGarantia RG WITH(NOLOCK) ON RG.id_responsable = I.id_responsable";
+                                                LEFT JOIN ResponsableGarantia RG WITH(NOLOCK) ON RG.id_responsable = I.id_responsable
+                                                LEFT JOIN Tecnico T WITH(NOLOCK) ON T.id_tecnico = I.id_tecnico";
 
         /// <summary>
         /// Lists every route, newest first, with the id and name of its driver and the id and plate
