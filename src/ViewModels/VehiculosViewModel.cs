@@ -98,7 +98,7 @@ namespace ElroVan.ViewModels
 
                         if (string.IsNullOrEmpty(Vehiculo.Placa))
                         {
-                            _dialogService.ShowMessage("NOMBRE DE CONDUCTOR ES REQUERIDO", "VALIDADOR", TipoMessageDialog.Warning);
+                            _dialogService.ShowMessage("PLACA DEL VEHICULO ES REQUERIDA", "VALIDADOR", TipoMessageDialog.Warning);
                             return;
                         }
 
@@ -142,7 +142,7 @@ namespace ElroVan.ViewModels
             if (Vehiculo != null)
             {
 
-                var result = _dialogService.ShowConfirmation($"DESEA ELIMINAR EL CONDUCTOR ", "CONFIRMACION");
+                var result = _dialogService.ShowConfirmation($"DESEA ELIMINAR EL VEHICULO ", "CONFIRMACION");
 
                 if (result)
                 {

@@ -166,11 +166,11 @@ namespace ElroVan.Core.Services
                                              VALUES (@NOMBRE, @TELEFONO, @DOCIDENTIDAD)";
 								command.CommandType = CommandType.Text;
 								// AddWithValue with a null property value fails at execution,
-								// because a null value is not sent as a database NULL; callers
-								// should pass strings, possibly empty.
+								// because a null value is not sent as a database NULL; empty
+								// fields are passed as empty strings.
 								command.Parameters.AddWithValue("@NOMBRE", model.Nombre);
-								command.Parameters.AddWithValue("@TELEFONO", model.Telefono);
-								command.Parameters.AddWithValue("@DOCIDENTIDAD", model.DocumentoIdentidad);
+								command.Parameters.AddWithValue("@TELEFONO", model.Telefono ?? string.Empty);
+								command.Parameters.AddWithValue("@DOCIDENTIDAD", model.DocumentoIdentidad ?? string.Empty);
 								var result = command.ExecuteScalar();
 								// A non-Guid result means the insert returned no id, and it is
 								// reported as a failed save.
@@ -222,8 +222,8 @@ namespace ElroVan.Core.Services
                                              WHERE ConductorId = @CONDUCTORID";
 								command.CommandType = CommandType.Text;
 								command.Parameters.AddWithValue("@NOMBRE", model.Nombre);
-								command.Parameters.AddWithValue("@TELEFONO", model.Telefono);
-								command.Parameters.AddWithValue("@DOCIDENTIDAD", model.DocumentoIdentidad);
+								command.Parameters.AddWithValue("@TELEFONO", model.Telefono ?? string.Empty);
+								command.Parameters.AddWithValue("@DOCIDENTIDAD", model.DocumentoIdentidad ?? string.Empty);
 								command.Parameters.AddWithValue("@CONDUCTORID", model.ConductorId);
 								return await command.ExecuteNonQueryAsync();
 							}
