@@ -245,6 +245,25 @@ namespace ElroVan.Views
             }
         }
 
+        /// <summary>
+        /// Lists the responsables of the chosen garantía, as "Todos" lists all of them.
+        /// </summary>
+        private async void GarantiasComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            try
+            {
+                if (this.GarantiasComboBox.SelectedItem is GarantiaModel garantia && this.DataContext is ReporteSabanaViewModel context)
+                {
+                    var resGarantias = await ResponsableGarantiaService.GetAllResponsablesGarantias();
+                    context.ResponsableGarantias = [.. resGarantias.Where(x => x.IdGarantia == garantia.IdGarantia)];
+                }
+            }
+            catch (Exception ex)
+            {
+                _ = MessageBox.Show(ex.Message, "ERROR", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+        }
+
         private void ClearAllControls()
         {
             this.GarantiasComboBox.SelectedIndex = -1;
