@@ -87,8 +87,7 @@ namespace ElroVan.Views
             try
             {
                 ReporteInventarioGeneralViewModel? model = this.DataContext as ReporteInventarioGeneralViewModel;
-                // The guard checks Bodega, not BodegaSelected. An empty selection still calls the
-                // service with an empty string.
+                // The guard checks Bodega, not BodegaSelected.
                 if (model != null && model.Bodega != null)
                 {
                     // Selected codes are sent as a quoted, comma-separated list. For example,

@@ -103,7 +103,7 @@ namespace ElroVan.Core.Services
                 },
                 new Cell
                 {
-                    CellValue = new CellValue("EXISTNCIAS GSPN"),
+                    CellValue = new CellValue("EXISTENCIAS GSPN"),
                     DataType = CellValues.String,
                     StyleIndex = 2
                 },

@@ -20,7 +20,7 @@ namespace ElroVan.Core.Services
         /// </summary>
         public static async Task<IEnumerable<ReporteSabanaModel>> GetReporteSabana(DateTime? inicio, DateTime final, IEnumerable<ResponsableGarantiaJalnelia> responsables, IEnumerable<MarcaModel> marcas, IEnumerable<EstadoModel> estados, IEnumerable<RazonModel> razones, bool cambioFecha)
         {
-            string fecha = cambioFecha ? "I.fecha_reparacion" : "I.fecha";
+            string fecha = cambioFecha ? "I.fecha_reparacion" : "CAST(I.fecha AS datetime)";
             var parametros = new Dictionary<string, object>
             {
                 { "@FechaInicio", (object?)inicio?.Date ?? DBNull.Value },
@@ -51,7 +51,7 @@ namespace ElroVan.Core.Services
 	                , I.costo_mano_obra Costo
 	                , I.costo_repuesto CostoRepuesto
 	                , I.descripcion Descripcion
-	                , I.fecha Fecha
+	                , CAST(I.fecha AS datetime) Fecha
 	                , G.nombre Garantia
 	                , RG.nombre ResponsableGarantia
 	                , MO.gama Gama
@@ -78,7 +78,7 @@ namespace ElroVan.Core.Services
 	                , I.estado_entrega EstadoEntrega
 	                , I.numero_factura NumeroFactura
 	                , I.valor_facturado ValorFacturado
-	                , DATEDIFF(DAY, I.fecha, ISNULL(I.fecha_entrega, GETDATE())) Dias
+	                , DATEDIFF(DAY, CAST(I.fecha AS datetime), ISNULL(I.fecha_entrega, GETDATE())) Dias
 	                , MO.tipo Tipo
 	                , I.fecha_programada FechaProgramada
 	                , I.recibido_por RecibidoPor
@@ -194,9 +194,9 @@ namespace ElroVan.Core.Services
         {
             return await GetJalneliaAsync<RequisicionAsignadaTecnicoModel>($@"{RequisicionService.SelectRequisiciones}
                 WHERE R.tecnico IS NOT NULL
-	                AND (@FechaInicio IS NULL OR R.fecha >= @FechaInicio)
-	                AND (@FechaFinal IS NULL OR R.fecha < DATEADD(DAY, 1, @FechaFinal))
-                ORDER BY R.fecha, R.id_orden", Fechas(inicio, final));
+	                AND (@FechaInicio IS NULL OR CAST(R.fecha AS datetime) >= @FechaInicio)
+	                AND (@FechaFinal IS NULL OR CAST(R.fecha AS datetime) < DATEADD(DAY, 1, @FechaFinal))
+                ORDER BY CAST(R.fecha AS datetime), R.id_orden", Fechas(inicio, final));
         }
 
         /// <summary>
