@@ -13,6 +13,7 @@ namespace ElroVan.ViewModels;
 internal class AutomataMensajeriaViewModel : BaseNotifyPropertyChanges
 {
     private ObservableCollection<AutomataMensajeria> _AutomataMensajerias = [];
+    private List<AutomataMensajeria> _Temporal = [];
     private AutomataMensajeria? _Selected = null;
     private string _Busqueda = string.Empty;
     private bool _IsRefresh = false;
@@ -44,6 +45,20 @@ internal class AutomataMensajeriaViewModel : BaseNotifyPropertyChanges
         {
             _Busqueda = value;
             OnPropertyChanged();
+
+            if (string.IsNullOrEmpty(Busqueda))
+            {
+                AutomataMensajerias = new(_Temporal);
+            }
+            else
+            {
+                // Client, e-mail and template type are matched ignoring case, the order by its number.
+                AutomataMensajerias = new(_Temporal.Where(m =>
+                    (m.NombreCliente?.Contains(value, StringComparison.OrdinalIgnoreCase) ?? false) ||
+                    (m.Email?.Contains(value, StringComparison.OrdinalIgnoreCase) ?? false) ||
+                    (m.PlantillaTipo?.Contains(value, StringComparison.OrdinalIgnoreCase) ?? false) ||
+                    m.OrdenId.ToString().Contains(value)));
+            }
         }
     }
 
@@ -118,6 +133,8 @@ internal class AutomataMensajeriaViewModel : BaseNotifyPropertyChanges
         }
 
         AutomataMensajerias = automata;
+        // The search filters this copy, so clearing it shows the loaded list.
+        _Temporal = [.. automata];
 
         stopwatch.Stop();
         IsRefresh = false;

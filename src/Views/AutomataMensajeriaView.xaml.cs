@@ -24,11 +24,13 @@ namespace ElroVan.Views
             if (DataContext is AutomataMensajeriaViewModel viewModel)
             {
                 // The grid is refreshed and the message shown only when ResetMensaje reports
-                // success; on false nothing changes and nothing is shown.
+                // success; on false nothing changes and nothing is shown. The row is kept here,
+                // since replacing it in the list clears the grid's selection.
+                var mensaje = viewModel.Selected;
                 if (viewModel.ResetMensaje())
                 {
                     AutomataMensajeriaDataGrid.Items.Refresh();
-                    MessageBox.Show($"MENSAJE PUESTO EN COLA DE ENVIO {viewModel?.Selected?.PlantillaTipo} {viewModel?.Selected?.OrdenId}", "COLA DE ENVIOS", MessageBoxButton.OK, MessageBoxImage.Information);
+                    MessageBox.Show($"MENSAJE PUESTO EN COLA DE ENVIO {mensaje?.PlantillaTipo} {mensaje?.OrdenId}", "COLA DE ENVIOS", MessageBoxButton.OK, MessageBoxImage.Information);
                 }
             }
         }
