@@ -42,7 +42,7 @@ namespace ElroVan.Views
 
     private async void ExportarPdfButton_Click(object sender, RoutedEventArgs e)
     {
-    foreach (object current in (IEnumerable) ((MultiSelector) this.ConsumosDataGrid).SelectedItems)
+    foreach (object current in ((MultiSelector) this.ConsumosDataGrid).SelectedItems.Cast<object>().ToList())
     {
     if (current is ConsumosModel consumo)
     {
@@ -57,15 +57,14 @@ namespace ElroVan.Views
     new ExportExcelConsumoView().Show();
     }
 
-    private async void MenuItemDelete_Click(object sender, RoutedEventArgs e)
+    private void MenuItemDelete_Click(object sender, RoutedEventArgs e)
     {
     bool authenticated = false;
-    var enumerable = await UsuarioService.GetUsuarios();
     AuthBuilderView dialog = new AuthBuilderView();
     bool? nullable = dialog.ShowDialog();
     if (nullable.GetValueOrDefault())
     {
-    UsuarioJalneliaModel? usuarioJalneliaModel = Enumerable.FirstOrDefault<UsuarioJalneliaModel>(Enumerable.Where<UsuarioJalneliaModel>(enumerable, (Func<UsuarioJalneliaModel, bool>) (x => x.Username == dialog.Username)));
+    UsuarioJalneliaModel? usuarioJalneliaModel = UsuarioService.GetUsuario(dialog.Username ?? string.Empty);
     if (usuarioJalneliaModel?.Password != null)
     authenticated = usuarioJalneliaModel.Password.Equals(dialog.Password);
     }

@@ -41,7 +41,7 @@ public partial class TrasladosView : Page
 
     private async void ExportarPdfButton_Click(object sender, RoutedEventArgs e)
     {
-        var select = TrasladosDataGrid.SelectedItems;
+        var select = TrasladosDataGrid.SelectedItems.Cast<object>().ToList();
         // Each selected transfer gets its own PDF, with details fetched one at a time in selection
         // order.
         foreach (var item in select)

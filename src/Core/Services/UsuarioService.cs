@@ -58,7 +58,7 @@ namespace ElroVan.Core.Services
                     await connection.OpenAsync();
                     using (SqlCommand command = connection.CreateCommand())
                     {
-                        command.CommandText = @"SELECT Nombre, Username, Password, UserLevelId FROM Usuario WITH(NOLOCK) ORDER BY Nombre";
+                        command.CommandText = @"SELECT Nombre, Username, UserLevelId FROM Usuario WITH(NOLOCK) ORDER BY Nombre";
                         command.CommandType = CommandType.Text;
 
                         using (SqlDataReader reader = await command.ExecuteReaderAsync())
