@@ -37,7 +37,9 @@ public partial class ArticulosSyncView : Window
                         GlobalSettingService.Update(sync);
                         await Task.Run(() =>
                         {
-                            Dispatcher.Invoke(new Action(async () =>
+                            // The Task of the UI work is handed back, so its errors reach the
+                            // outer catch.
+                            return Dispatcher.Invoke(new Func<Task>(async () =>
                             {
                                 LogSyncListBox.Items.Add($"{DateTime.Now:yyyy-MM-dd} LOG DE SINCRONIZACION EN LINEA");
                                 LogSyncListBox.Items.Add($"INICIALIZANDO SINCRONIZADOR ESTABLECIENDO CONEXION CON EL CATALOGO DE ARTICULOS");
@@ -73,7 +75,7 @@ public partial class ArticulosSyncView : Window
                                     // The copy runs on a pool thread. Every list update therefore
                                     // goes through Dispatcher.Invoke, because the controls belong
                                     // to the UI thread.
-                                    await Task.Run(async () =>
+                                    var exito = await Task.Run(async () =>
                                     {
                                         try
                                         {
@@ -103,6 +105,7 @@ public partial class ArticulosSyncView : Window
                                             // the outer catch, so they are not written to the
                                             // desktop file.
                                             MessageBox.Show(ex.Message, "ERROR", MessageBoxButton.OK, MessageBoxImage.Error);
+                                            return false;
                                         }
                                         finally
                                         {
@@ -111,10 +114,12 @@ public partial class ArticulosSyncView : Window
                                             sync.Svalue = "TRUE";
                                             GlobalSettingService.Update(sync);
                                         }
+                                        return true;
                                     });
                                     Dispatcher.Invoke(() =>
                                     {
-                                        LogSyncListBox.Items.Add($"PROCESO FINALIZADO CON EXITO!");
+                                        if (exito)
+                                            LogSyncListBox.Items.Add($"PROCESO FINALIZADO CON EXITO!");
                                         SyncProgressBar.IsIndeterminate = false;
                                     });
                                 });

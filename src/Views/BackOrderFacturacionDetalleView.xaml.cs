@@ -40,9 +40,16 @@ namespace ElroVan.Views
             {
                 // After the bulk copy the rows are reloaded from the service, so Modificado flags
                 // set in the grid are discarded.
-                await BackOrderFacturacionService.BulkCopyBackOrderFacturacionDetalle(ListToDataTable.ConvertToDataTable<BackOrderFacturacionDetalle>(_Pendientes));
-                LoadData();
-                LoadStatusBackOrder();
+                try
+                {
+                    await BackOrderFacturacionService.BulkCopyBackOrderFacturacionDetalle(ListToDataTable.ConvertToDataTable<BackOrderFacturacionDetalle>(_Pendientes));
+                    LoadData();
+                    LoadStatusBackOrder();
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "ERROR", MessageBoxButton.OK, MessageBoxImage.Error);
+                }
             }    
         }
 

@@ -139,9 +139,9 @@ namespace ElroVan.Views
                 if (this.DataContext is ReporteSabanaViewModel context)
                 {
                     // Unlike the other lists, responsables are merged into the existing selection
-                    // by IdResponsable, so deselecting an item in the list box never removes it
-                    // from ResponsableGarantiasSelected; only ClearAllControls empties it.
-                    List<ResponsableGarantiaJalnelia> rlista = [.. context.ResponsableGarantiasSelected];
+                    // by IdResponsable: those listed now follow the list box, those chosen under
+                    // another garantía stay until ClearAllControls empties them.
+                    List<ResponsableGarantiaJalnelia> rlista = [.. context.ResponsableGarantiasSelected.Where(x => !this.ResponsablesGarantiasListBox.Items.OfType<ResponsableGarantiaJalnelia>().Any(y => y.IdResponsable == x.IdResponsable))];
                     rlista.AddRange(equipos.Where(x => !rlista.Select(y => y.IdResponsable).Contains(x.IdResponsable)));
                     context.ResponsableGarantiasSelected = [.. rlista];
                 }

@@ -35,8 +35,8 @@ public partial class UrlUserModalView : Window
 
         try
         {
-            // Text that is not a number gives a port of 0.
-            int.TryParse(PuertoTextBox.Text, out int port);
+            // Text that is not a number throws, and the dialog stays open.
+            int port = int.Parse(PuertoTextBox.Text);
             Host = ServerTextBox.Text;
             Port = port;
             Https = HttpsCheckBox.IsChecked ?? false;
