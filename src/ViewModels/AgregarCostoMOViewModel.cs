@@ -94,8 +94,10 @@ class AgregarCostoMOViewModel : BaseNotifyPropertyChanges
             {
                 costos.ToList().ForEach(i =>
                 {
-                    // A stored code with no match in Articulos adds null to the list.
-                    ArticulosAgregados.Add(Articulos.FirstOrDefault(x => x.Articulo != null && x.Articulo.Equals(i.Articulo)));
+                    // A stored code with no match in Articulos is left out of the list.
+                    var articulo = Articulos.FirstOrDefault(x => x.Articulo != null && x.Articulo.Equals(i.Articulo));
+                    if (articulo != null)
+                        ArticulosAgregados.Add(articulo);
                 });
             }
         }, null);

@@ -1,5 +1,6 @@
 using ElroVan.Core;
 using ElroVan.Core.Services;
+using ElroVan.Core.Services.Dialog;
 using ElroVan.Models;
 using System;
 using System.Collections.ObjectModel;
@@ -25,14 +26,21 @@ class ArticuloExistenciaViewModel : BaseNotifyPropertyChanges
 
     /// <summary>
     /// Stock for the given id is fetched on a thread-pool thread. Existencias is replaced as a
-    /// whole, and its change notification comes from that thread.
+    /// whole, and its change notification comes from that thread; a failing fetch is shown.
     /// </summary>
     public ArticuloExistenciaViewModel(string id)
     {
         Task.Run(async () =>
         {
-            var result = await ArticuloExistenciaJalneliaService.GetExistencias(id);
-            Existencias = new ObservableCollection<ArticuloExistenciaJalneliaModel>(result);
+            try
+            {
+                var result = await ArticuloExistenciaJalneliaService.GetExistencias(id);
+                Existencias = new ObservableCollection<ArticuloExistenciaJalneliaModel>(result);
+            }
+            catch (Exception ex)
+            {
+                new DialogService().ShowMessage(ex.Message, "ERROR", TipoMessageDialog.Error);
+            }
         });
     }
 }

@@ -1,5 +1,6 @@
 using ElroVan.Core;
 using ElroVan.Core.Services;
+using ElroVan.Core.Services.Dialog;
 using ElroVan.Models;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -69,7 +70,7 @@ internal class ArticulosViewModel : BaseNotifyPropertyChanges
     void Refresh() => RefreshAsync();
 
     /// <summary>
-    /// Reached through RefreshCommand. IsRefresh stays true if GetArticulos throws.
+    /// Reached through RefreshCommand. A failing GetArticulos is shown and ends the refresh.
     /// </summary>
     async void RefreshAsync()
     {
@@ -77,11 +78,20 @@ internal class ArticulosViewModel : BaseNotifyPropertyChanges
         Stopwatch stopwatch = new();
         stopwatch.Start();
 
-        var articulos = await ArticuloSoftlandService.GetArticulos(Busqueda);
-        Articulos = new ObservableCollection<ArticuloJalneliaModel>(articulos);
-
-        stopwatch.Stop();
-        IsRefresh = false;
+        try
+        {
+            var articulos = await ArticuloSoftlandService.GetArticulos(Busqueda);
+            Articulos = new ObservableCollection<ArticuloJalneliaModel>(articulos);
+        }
+        catch (Exception ex)
+        {
+            new DialogService().ShowMessage(ex.Message, "ERROR", TipoMessageDialog.Error);
+        }
+        finally
+        {
+            stopwatch.Stop();
+            IsRefresh = false;
+        }
     }
 
     /// <summary>

@@ -112,14 +112,23 @@ internal class ConductoresViewModel : BaseNotifyPropertyChanges
 
         if (conf)
         {
+            // The driver is kept here, as the selection may change while the delete runs.
+            var conductor = Conductor;
             SynchronizationContext.Current?.Post(async _ =>
             {
-                var done = await ConductoresService.Delete(Conductor);                
-
-                if (done > 0)
+                try
                 {
-                    Conductores.Remove(Conductor);
-                    Conductor = new();
+                    var done = await ConductoresService.Delete(conductor);                
+
+                    if (done > 0)
+                    {
+                        Conductores.Remove(conductor);
+                        Conductor = new();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    _dialogService.ShowMessage(ex.Message, "ERROR", TipoMessageDialog.Error);
                 }
             }, null);
         }

@@ -1,5 +1,6 @@
 using ElroVan.Core;
 using ElroVan.Core.Services;
+using ElroVan.Core.Services.Dialog;
 using ElroVan.Models;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -103,16 +104,27 @@ internal class ConsumosViewmodel : BaseNotifyPropertyChanges
         Stopwatch stopwatch = new();
         stopwatch.Start();
 
-        await Task.Run(async () =>
+        try
         {
-            var  consumos = await ConsumoService.GetConsumos();
-            Consumos = new(consumos);
-            // Temporal is copied from the new Consumos so that later filtering works on the
-            // complete result.
-            Temporal = new(Consumos);
-        });
-
-        stopwatch.Stop();
-        IsRefresh = false;
+            await Task.Run(async () =>
+            {
+                var  consumos = await ConsumoService.GetConsumos();
+                Consumos = new(consumos);
+                // Temporal is copied from the new Consumos so that later filtering works on the
+                // complete result.
+                Temporal = new(Consumos);
+            });
+            // The search still shown filters the new list.
+            Busqueda = _Busqueda;
+        }
+        catch (Exception ex)
+        {
+            new DialogService().ShowMessage(ex.Message, "ERROR", TipoMessageDialog.Error);
+        }
+        finally
+        {
+            stopwatch.Stop();
+            IsRefresh = false;
+        }
     }
 }

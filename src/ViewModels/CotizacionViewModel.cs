@@ -1,5 +1,6 @@
 using ElroVan.Core;
 using ElroVan.Core.Services;
+using ElroVan.Core.Services.Dialog;
 using ElroVan.Models;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -97,18 +98,27 @@ internal class CotizacionViewModel : BaseNotifyPropertyChanges
         Stopwatch stopwatch = new();
         stopwatch.Start();
 
-        // GetCotizaciones is synchronous, so it runs here to keep the caller's thread free.
-        await Task.Run(() =>
+        try
         {
-            var datos = CotizacionService.GetCotizaciones();
+            // GetCotizaciones is synchronous, so it runs here to keep the caller's thread free.
+            await Task.Run(() =>
+            {
+                var datos = CotizacionService.GetCotizaciones();
 
-            Cotizaciones = new(datos);
-            // Temporal must follow Cotizaciones so that clearing the search shows the new data.
-            Temporal = new(Cotizaciones);
-        });
-
-        stopwatch.Stop();
-        IsRefresh = false;
+                Cotizaciones = new(datos);
+                // Temporal must follow Cotizaciones so that clearing the search shows the new data.
+                Temporal = new(Cotizaciones);
+            });
+        }
+        catch (Exception ex)
+        {
+            new DialogService().ShowMessage(ex.Message, "ERROR", TipoMessageDialog.Error);
+        }
+        finally
+        {
+            stopwatch.Stop();
+            IsRefresh = false;
+        }
     }
     
 }

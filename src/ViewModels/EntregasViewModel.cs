@@ -1,5 +1,6 @@
 using ElroVan.Core;
 using ElroVan.Core.Services;
+using ElroVan.Core.Services.Dialog;
 using ElroVan.Models;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
@@ -54,7 +55,17 @@ internal class EntregasViewModel : BaseNotifyPropertyChanges
     async Task RefreshAsync()
     {
         IsRefresh = true;
-        Rutas = new(await RutaDetalleService.GetRutas());
-        IsRefresh = false;
+        try
+        {
+            Rutas = new(await RutaDetalleService.GetRutas());
+        }
+        catch (Exception ex)
+        {
+            new DialogService().ShowMessage(ex.Message, "ERROR", TipoMessageDialog.Error);
+        }
+        finally
+        {
+            IsRefresh = false;
+        }
     }
 }

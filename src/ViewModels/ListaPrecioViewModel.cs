@@ -1,5 +1,6 @@
 using ElroVan.Core;
 using ElroVan.Core.Services;
+using ElroVan.Core.Services.Dialog;
 using ElroVan.Models;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
@@ -95,11 +96,20 @@ internal class ListaPrecioViewModel : BaseNotifyPropertyChanges
     {
         IsRefresh = true;
 
-        var datos = await ArticuloSoftlandService.GetListaPrecios();
-        ListaPrecios = new(datos);
-        // Temporal must follow ListaPrecios so that clearing the search shows the new data.
-        Temporal = new(ListaPrecios);
-
-        IsRefresh = false;
+        try
+        {
+            var datos = await ArticuloSoftlandService.GetListaPrecios();
+            ListaPrecios = new(datos);
+            // Temporal must follow ListaPrecios so that clearing the search shows the new data.
+            Temporal = new(ListaPrecios);
+        }
+        catch (Exception ex)
+        {
+            new DialogService().ShowMessage(ex.Message, "ERROR", TipoMessageDialog.Error);
+        }
+        finally
+        {
+            IsRefresh = false;
+        }
     }
 }

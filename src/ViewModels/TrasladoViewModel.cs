@@ -1,5 +1,6 @@
 using ElroVan.Core;
 using ElroVan.Core.Services;
+using ElroVan.Core.Services.Dialog;
 using ElroVan.Models;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
@@ -82,13 +83,22 @@ internal class TrasladoViewModel : BaseNotifyPropertyChanges
     {
         IsRefresh = true;
 
-        await Task.Run(async () =>
+        try
         {
-            var traslados = await ConsumoService.GetTraslados();
-            Traslados = new(traslados);
-            Temporal = new(Traslados);
-        });
-
-        IsRefresh = false;
+            await Task.Run(async () =>
+            {
+                var traslados = await ConsumoService.GetTraslados();
+                Traslados = new(traslados);
+                Temporal = new(Traslados);
+            });
+        }
+        catch (Exception ex)
+        {
+            new DialogService().ShowMessage(ex.Message, "ERROR", TipoMessageDialog.Error);
+        }
+        finally
+        {
+            IsRefresh = false;
+        }
     }
 }

@@ -147,15 +147,24 @@ namespace ElroVan.ViewModels
                 if (result)
                 {
 
+                    // The vehicle is kept here, as the selection may change while the delete runs.
+                    var vehiculo = Vehiculo;
                     SynchronizationContext.Current?.Post(async _ =>
                     {
-                        int selected = await VehiculoService.Delete(Vehiculo);
-
-                        // A zero result leaves both the list and the selection unchanged.
-                        if (selected > 0)
+                        try
                         {
-                            Vehiculos.Remove(Vehiculo);
-                            Vehiculo = new VehiculoModel();
+                            int selected = await VehiculoService.Delete(vehiculo);
+
+                            // A zero result leaves both the list and the selection unchanged.
+                            if (selected > 0)
+                            {
+                                Vehiculos.Remove(vehiculo);
+                                Vehiculo = new VehiculoModel();
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            _dialogService.ShowMessage(ex.Message, "ERROR", TipoMessageDialog.Error);
                         }
                     }, null);
                 }

@@ -29,6 +29,19 @@ public class CotizacionesTests
     }
 
     [Fact]
+    public async Task Refresh_FailingLoad_EndsTheRefresh()
+    {
+        var viewModel = new CotizacionViewModel();
+
+        // No SQL Server here, so the load fails.
+        InlineSynchronizationContext.Run(() => viewModel.RefreshCommand.Execute(null));
+
+        for (int i = 0; i < 100 && viewModel.IsRefresh; i++)
+            await Task.Delay(50);
+        Assert.False(viewModel.IsRefresh);
+    }
+
+    [Fact]
     public void ToCotizacionesExcel_GivesOneRowPerLineOfTheListedQuotes_WithTheHeaderRepeated()
     {
         var fecha = new DateTime(2024, 5, 2);

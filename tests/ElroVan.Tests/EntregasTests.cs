@@ -1,3 +1,4 @@
+using ElroVan.Core.Data;
 using ElroVan.Core.Services.Dialog;
 using ElroVan.Models;
 using ElroVan.ViewModels;
@@ -62,5 +63,33 @@ public class EntregasTests
         for (int i = 0; i < 100 && dialog.Messages.Count == 0; i++)
             await Task.Delay(50);
         Assert.Equal(TipoMessageDialog.Warning, Assert.Single(dialog.Messages).Tipo);
+    }
+
+    [Fact]
+    public void Conductores_Vehiculos_DeleteFailingInTheStore_ShowsTheErrorAndKeepsTheRow()
+    {
+        using (var db = new ApplicationContext())
+            db.Database.EnsureCreated();
+        var dialog = new FakeDialogService();
+        var conductores = new ConductoresViewModel(dialog);
+        var conductor = new ConductorModel { Nombre = "ANA" };
+        conductores.Conductores.Add(conductor);
+        conductores.Conductor = conductor;
+        var vehiculos = new VehiculosViewModel(dialog);
+        var vehiculo = new VehiculoModel { Placa = "P-123" };
+        vehiculos.Vehiculos.Add(vehiculo);
+        vehiculos.Vehiculo = vehiculo;
+
+        // No SQL Server here: without JALNELIA settings both deletes throw.
+        var context = InlineSynchronizationContext.Run(() =>
+        {
+            conductores.Delete();
+            vehiculos.Delete();
+        });
+
+        Assert.Empty(context.Errors);
+        Assert.Equal([TipoMessageDialog.Error, TipoMessageDialog.Error], dialog.Messages.Select(x => x.Tipo));
+        Assert.Contains(conductor, conductores.Conductores);
+        Assert.Contains(vehiculo, vehiculos.Vehiculos);
     }
 }
