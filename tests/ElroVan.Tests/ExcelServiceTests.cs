@@ -24,7 +24,7 @@ public class ExcelServiceTests
     /// <summary>
     /// Runs the export under a decimal-comma culture and reads its only sheet back, checking
     /// what Excel would otherwise repair: schema order, the first two fills, every StyleIndex
-    /// within cellXfs, and numbers written with a dot.
+    /// within cellXfs, numbers written with a dot and Date cells that hold a date.
     /// </summary>
     private static Book Export(Action export)
     {
@@ -35,7 +35,7 @@ public class ExcelServiceTests
         finally { CultureInfo.CurrentCulture = culture; }
 
         using var doc = SpreadsheetDocument.Open(file, false);
-        // The SDK rejects every Date cell and empty Number cells; the numbers are checked below.
+        // The SDK rejects every Date cell and empty Number cells; numbers and dates are checked below.
         Assert.Empty(new OpenXmlValidator(FileFormatVersions.Office2016).Validate(doc)
             .Select(e => e.Description).Where(e => !e.StartsWith("Cell contents have invalid value")));
         var part = doc.WorkbookPart!;
@@ -47,6 +47,8 @@ public class ExcelServiceTests
             Assert.InRange(cell.StyleIndex?.Value ?? 0, 0u, (uint)styles.CellFormats!.Count() - 1);
             if ((cell.DataType?.Value ?? CellValues.Number) == CellValues.Number && cell.CellValue?.Text is { Length: > 0 } number)
                 Assert.True(double.TryParse(number, NumberStyles.Float, CultureInfo.InvariantCulture, out _), number);
+            if (cell.DataType?.Value == CellValues.Date)
+                Assert.True(DateTime.TryParse(cell.CellValue?.Text, CultureInfo.InvariantCulture, out _), cell.CellValue?.Text);
         }
         return new Book(part.Workbook.Sheets!.Elements<Sheet>().Single().Name!,
             worksheet.Descendants<Row>().Select(r => r.Elements<Cell>().Select(c => c.CellValue?.Text ?? "").ToArray()).ToList(),
@@ -65,6 +67,11 @@ public class ExcelServiceTests
         Assert.Equal(["ARTICULO", "CODIGO FABRICANTE", "DESCRIPCION", "BODEGA 01", "BODEGA 02"], book.Rows[0]);
         Assert.Equal(["A1", "F1", "PANTALLA", "", "5.5"], book.Rows[1]);
         Assert.Equal(["A2", "F2", "BATERIA", "3", ""], book.Rows[2]);
+
+        // A failing row (a stock record with no article) stops the export and leaves its file closed.
+        var before = Directory.GetFiles(Path.GetTempPath(), "*.xlsx");
+        Assert.Throws<Exception>(() => ExcelService.ExportArticulos([new() { Articulo = "A1" }], [new BodegaJalneliaModel { Codigo = "01" }], [new() { Bodega = "01" }]));
+        using (File.Open(Assert.Single(Directory.GetFiles(Path.GetTempPath(), "*.xlsx").Except(before)), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
     }
 
     [Fact]
@@ -164,15 +171,15 @@ public class ExcelServiceTests
     public void ExportReporteSabana_WritesEveryColumnUnderItsHeader()
     {
         var book = Export(() => ExcelService.ExportReporteSabana(
-            [new() { IdOrden = 7, Fecha = Dia, Marca = "LG", Presupuesto = 99.9m, FechaCompra = Dia, Dias = 3, Nivel = 2, CanalVenta = "TIENDA" },
+            [new() { IdOrden = 7, Fecha = Dia, TipoIngreso = "TALLER", NombreCourier = "DHL", Marca = "LG", Presupuesto = 99.9m, FechaCompra = Dia, Dias = 3, Nivel = 2, CanalVenta = "TIENDA" },
              new() { IdOrden = 8, Fecha = Dia }]));
 
         Assert.Equal("REPORTE SABANA", book.Name);
         Assert.All(book.Rows, r => Assert.Equal(58, r.Length));
         var col = book.Rows[0].ToList();
         var row = book.Rows[1];
-        Assert.Equal(["2025-03-04", "7", "LG", "99.9", "2025-03-04", "3", "2", "TIENDA"],
-            new[] { "FECHA INGRESO", "ORDEN", "MARCA", "PRESUPUESTO", "FECHA DE COMPRA", "DIAS", "NIVEL", "CANAL DE VENTA" }.Select(h => row[col.IndexOf(h)]));
+        Assert.Equal(["2025-03-04", "7", "TALLER", "DHL", "LG", "99.9", "2025-03-04", "3", "2", "TIENDA"],
+            new[] { "FECHA INGRESO", "ORDEN", "TIPO DE INGRESO", "COURIER", "MARCA", "PRESUPUESTO", "FECHA DE COMPRA", "DIAS", "NIVEL", "CANAL DE VENTA" }.Select(h => row[col.IndexOf(h)]));
         Assert.Equal("8", book.Rows[2][col.IndexOf("ORDEN")]);
     }
 
@@ -211,7 +218,7 @@ public class ExcelServiceTests
     {
         var book = Export(() => ExcelService.ExportarBackOrderFacturacion(
             [new() { Orden = 70, FechaOrden = Dia, Factura = "F-1", Cliente = "ACME", FechaModificacion = Dia.AddDays(2), ModificadoPor = "ADMIN" },
-             new() { Orden = 71, FechaOrden = Dia, FechaModificacion = Dia, Cliente = "BETA" }]));
+             new() { Orden = 71, Cliente = "BETA" }]));
 
         Assert.Equal("BACKORDER FACTURACION", book.Name);
         Assert.Equal(["ORDEN SERVICIO", "FECHA DE ORDEN", "FACTURA", "CLIENTE", "FECHA MODIFICACION", "MODIFICADO POR"], book.Rows[0]);

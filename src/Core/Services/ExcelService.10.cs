@@ -127,11 +127,11 @@ internal partial class ExcelService
             {
                 var row2 = new Row();
                 // The date is written as ISO text with the Date cell type, so the value must stay
-                // in yyyy-MM-dd form. A null item or null date gives an empty string here.
+                // in yyyy-MM-dd form. A null item or null date gives an empty text cell.
                 Cell fecha = new()
                 {
                     CellValue = new CellValue($"{item?.Fecha:yyyy-MM-dd}"),
-                    DataType = CellValues.Date,
+                    DataType = item?.Fecha is null ? CellValues.String : CellValues.Date,
                     StyleIndex = 4
                 };
 
@@ -220,6 +220,7 @@ internal partial class ExcelService
             {
                 // Rethrowing keeps only the message, so the original exception type and stack
                 // trace are lost to the caller.
+                spreadsheet?.Dispose();
                 throw new System.Exception(ex.Message);
             }
         }

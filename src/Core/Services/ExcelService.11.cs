@@ -70,11 +70,11 @@ internal partial class ExcelService
                 };
 
                 // Date-typed cells hold an ISO 8601 text value, here yyyy-MM-dd; a null item or
-                // date gives an empty value in a date cell.
+                // date gives an empty text cell.
                 var fechaOrden = new Cell()
                 {
                     CellValue = new CellValue($"{item?.FechaOrden:yyyy-MM-dd}"),
-                    DataType = CellValues.Date,
+                    DataType = item?.FechaOrden is null ? CellValues.String : CellValues.Date,
                     StyleIndex = 4
                 };
 
@@ -95,7 +95,7 @@ internal partial class ExcelService
                 var fechaModificacion = new Cell()
                 {
                     CellValue = new CellValue($"{item?.FechaModificacion:yyyy-MM-dd}"),
-                    DataType = CellValues.Date,
+                    DataType = item?.FechaModificacion is null ? CellValues.String : CellValues.Date,
                     StyleIndex = 4,
                 };
 
@@ -115,6 +115,7 @@ internal partial class ExcelService
             {
                 // Only the message is rethrown, so the original exception type and stack trace do
                 // not reach the caller.
+                spreadsheet?.Dispose();
                 throw new Exception(ex.Message);
             }
         }

@@ -92,6 +92,7 @@ namespace ElroVan.Core.Services
                     {
                         // The rethrow keeps only the message, so the original exception type and
                         // stack trace are lost, and the rows appended so far are never saved.
+                        spreadsheet?.Dispose();
                         throw new Exception(ex.Message);
                     }
                 }

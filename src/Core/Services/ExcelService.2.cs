@@ -142,6 +142,7 @@ internal partial class ExcelService
             }
             catch (Exception e)
             {
+                spreadsheet?.Dispose();
                 throw new Exception(e.Message);
             }
         }

@@ -117,6 +117,7 @@ namespace ElroVan.Core.Services
                 {
                     // Only the message is kept; the original exception type and stack trace are
                     // not carried into the new exception.
+                    spreadsheet?.Dispose();
                     throw new Exception(ex.Message);
                 }
             }

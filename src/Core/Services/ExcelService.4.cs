@@ -188,6 +188,7 @@ namespace ElroVan.Core.Services
                 {
                     // Only the message is carried into the new exception. The original type and
                     // stack trace are not kept.
+                    spreadsheet?.Dispose();
                     throw new Exception(ex.Message);
                 }
             }

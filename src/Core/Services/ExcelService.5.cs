@@ -23,7 +23,8 @@ namespace ElroVan.Core.Services
             // A fresh GUID name means each export gets its own file in the temp folder, so
             // repeated exports never overwrite one another.
             string filePath = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid().ToString()}.xlsx");
-            // The spreadsheet handle is assigned here and disposed at the end of this method.
+            // The spreadsheet handle is assigned here and disposed at the end of this method, or by
+            // a failing row before it rethrows.
             // Nothing between these two points should keep it open or reuse it.
             spreadsheet = SpreadsheetDocument.Create(filePath, DocumentFormat.OpenXml.SpreadsheetDocumentType.Workbook);
             WorkbookPart workbookpart = spreadsheet.AddWorkbookPart();
@@ -248,6 +249,7 @@ namespace ElroVan.Core.Services
                 }
                 catch (Exception ex)
                 {
+                    spreadsheet?.Dispose();
                     throw new Exception(ex.Message);
                 }
             }

@@ -97,6 +97,7 @@ namespace ElroVan.Core.Services
                 }
                 catch (Exception ex)
                 {
+                    spreadsheet?.Dispose();
                     throw new Exception(ex.Message);
                 }
             }

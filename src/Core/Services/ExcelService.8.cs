@@ -28,8 +28,7 @@ namespace ElroVan.Core.Services
             string tempDir = System.IO.Path.GetTempPath();
             string fileName = System.IO.Path.Combine(tempDir, $"{Guid.NewGuid()}.xlsx");
             // The document is held in the spreadsheet field, not a local, and stays open until the
-            // Dispose call near the end. If an exception escapes before that call, the field keeps
-            // the open package.
+            // Dispose call near the end, or until a failing row disposes it before rethrowing.
             spreadsheet = SpreadsheetDocument.Create(fileName, DocumentFormat.OpenXml.SpreadsheetDocumentType.Workbook);
 
             WorkbookPart workbookPart = spreadsheet.AddWorkbookPart();
@@ -77,8 +76,8 @@ namespace ElroVan.Core.Services
             new Cell() { CellValue = new CellValue($"ORDEN MANUAL"), DataType = CellValues.String, StyleIndex = 2 },
             new Cell() { CellValue =new CellValue($"ORDEN CRM"), DataType = CellValues.String, StyleIndex = 2 },
             new Cell() { CellValue =new CellValue($"ORDEN COMPRA CRM"), DataType = CellValues.String, StyleIndex = 2 },
-            new Cell() { CellValue =new CellValue($"TIPO DE SERVICIO"), DataType = CellValues.String, StyleIndex = 2 },
             new Cell() { CellValue =new CellValue($"TIPO DE INGRESO"), DataType = CellValues.String, StyleIndex = 2 },
+            new Cell() { CellValue =new CellValue($"COURIER"), DataType = CellValues.String, StyleIndex = 2 },
             new Cell() { CellValue =new CellValue($"MARCA"), DataType = CellValues.String, StyleIndex = 2 },
             new Cell() { CellValue =new CellValue($"MODELO"), DataType = CellValues.String, StyleIndex = 2 },
             new Cell() { CellValue =new CellValue($"TIPO PRODUCTO"), DataType = CellValues.String, StyleIndex = 2 },
@@ -185,12 +184,12 @@ namespace ElroVan.Core.Services
 
                     // A date cell of type Date holds its value as ISO 8601 text, so the string
                     // must stay in the yyyy-MM-dd form. A null Fecha interpolates to an empty
-                    // string, which gives a Date cell with no content. Style 4 is the format
+                    // string, which is written as an empty text cell. Style 4 is the format
                     // applied to all date columns in this row.
                     var fecha = new DocumentFormat.OpenXml.Spreadsheet.Cell()
                     {
                         CellValue = new CellValue($"{item?.Fecha?.ToString("yyyy-MM-dd")}"),
-                        DataType = CellValues.Date,
+                        DataType = item?.Fecha is null ? CellValues.String : CellValues.Date,
                         StyleIndex = 4
                     };
 
@@ -382,11 +381,11 @@ namespace ElroVan.Core.Services
                     };
 
                     // This date cell follows the same format rule as the intake date: ISO text,
-                    // and empty when FechaCompra is null.
+                    // and an empty text cell when FechaCompra is null.
                     var fechaCompra = new DocumentFormat.OpenXml.Spreadsheet.Cell()
                     {
                         CellValue = new CellValue($"{item?.FechaCompra?.ToString("yyyy-MM-dd")}"),
-                        DataType = CellValues.Date,
+                        DataType = item?.FechaCompra is null ? CellValues.String : CellValues.Date,
                         StyleIndex = 4
                     };
 
@@ -464,7 +463,7 @@ namespace ElroVan.Core.Services
                     var fechaReparacion = new DocumentFormat.OpenXml.Spreadsheet.Cell()
                     {
                         CellValue = new CellValue($"{item?.FechaReparacion?.ToString("yyyy-MM-dd")}"),
-                        DataType = CellValues.Date,
+                        DataType = item?.FechaReparacion is null ? CellValues.String : CellValues.Date,
                         StyleIndex = 4
                     };
 
@@ -473,7 +472,7 @@ namespace ElroVan.Core.Services
                     var fechaEntrega = new DocumentFormat.OpenXml.Spreadsheet.Cell()
                     {
                         CellValue = new CellValue($"{item?.FechaEntregaImei?.ToString("yyyy-MM-dd")}"),
-                        DataType = CellValues.Date,
+                        DataType = item?.FechaEntregaImei is null ? CellValues.String : CellValues.Date,
                         StyleIndex = 4
                     };
 
@@ -501,7 +500,7 @@ namespace ElroVan.Core.Services
                     var fechaProgramada = new DocumentFormat.OpenXml.Spreadsheet.Cell()
                     {
                         CellValue = new CellValue($"{item?.FechaProgramada?.ToString("yyyy-MM-dd")}"),
-                        DataType = CellValues.Date,
+                        DataType = item?.FechaProgramada is null ? CellValues.String : CellValues.Date,
                         StyleIndex = 4
                     };
 
@@ -569,7 +568,7 @@ namespace ElroVan.Core.Services
                     var fechaProximaVisita = new DocumentFormat.OpenXml.Spreadsheet.Cell()
                     {
                         CellValue = new CellValue($"{item?.FechaProximaVisita?.ToString("yyyy-MM-dd")}"),
-                        DataType = CellValues.Date,
+                        DataType = item?.FechaProximaVisita is null ? CellValues.String : CellValues.Date,
                         StyleIndex = 4
                     };
 
@@ -596,6 +595,7 @@ namespace ElroVan.Core.Services
                     {
                         // The new exception keeps only the message. The original exception type,
                         // its stack trace and its inner exceptions are not carried to the caller.
+                        spreadsheet?.Dispose();
                         throw new Exception(ex.Message);
                     }
 }

@@ -63,8 +63,8 @@ namespace ElroVan.Core.Services
                     var rowExcel = new Row();
 
                     // The date is written as ISO text with the Date cell type; style 4 is what
-                    // makes it display as a date. A null item or null date yields an empty value.
-                    var fecha = new Cell { CellValue = new CellValue($"{item?.FechaAplicacion:yyyy-MM-dd}"), DataType = CellValues.Date, StyleIndex = 4 };
+                    // makes it display as a date. A null item or null date yields an empty text cell.
+                    var fecha = new Cell { CellValue = new CellValue($"{item?.FechaAplicacion:yyyy-MM-dd}"), DataType = item?.FechaAplicacion is null ? CellValues.String : CellValues.Date, StyleIndex = 4 };
 
                     var orden = new Cell { CellValue = new CellValue($"{item?.Orden}"), DataType = CellValues.String, StyleIndex = 1 };
 
@@ -94,6 +94,7 @@ namespace ElroVan.Core.Services
                 {
                     // Only the message is kept; the original exception type and stack trace are
                     // dropped.
+                    spreadsheet?.Dispose();
                     throw new Exception(e.Message);
                 }
             }

@@ -126,6 +126,7 @@ namespace ElroVan.Core.Services
                 {
                     // Only the message is kept; the original exception type and stack trace are
                     // lost and the export stops at the first failing row.
+                    spreadsheet?.Dispose();
                     throw new Exception(ex.Message);
                 }
             }
