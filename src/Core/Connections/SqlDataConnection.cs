@@ -47,7 +47,7 @@ namespace ElroVan.Core.Connections
             if (Connection != null && Connection.State == ConnectionState.Open)
             {
                 // Crear un adaptador de datos para llenar el DataTable
-                SqlDataAdapter adapter = new(query, Connection);
+                using SqlDataAdapter adapter = new(query, Connection);
                 adapter.Fill(dataTable);
             }
             return dataTable;

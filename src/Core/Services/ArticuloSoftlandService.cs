@@ -227,17 +227,16 @@ namespace ElroVan.Core.Services
 	                                            INNER JOIN {settingSoftland.Esquema}.EXISTENCIA_BODEGA EB WITH(NOLOCK) ON EB.ARTICULO = A.ARTICULO
                                             WHERE 
 	                                            A.ARTICULO LIKE @ARTICULO 
-	                                            AND ((A.CODIGO_BARRAS_INVT LIKE @FABRICANTE OR A.CODIGO_BARRAS_INVT IS NULL) OR (A.CODIGO_BARRAS_VENT LIKE @FABRICANTE OR A.CODIGO_BARRAS_VENT IS NULL))
+	                                            AND (ISNULL(A.CODIGO_BARRAS_INVT, '') LIKE @FABRICANTE OR ISNULL(A.CODIGO_BARRAS_VENT, '') LIKE @FABRICANTE)
                                                 AND (A.DESCRIPCION LIKE @DESCRIPCION OR @DESCRIPCION IS NULL)
 	                                            AND (EB.BODEGA = @BODEGA OR @BODEGA IS NULL)
                                             AND EB.CANT_DISPONIBLE > 0";
                                 command.Parameters.AddWithValue("@ARTICULO", $"%{codigo}%");
                                 command.Parameters.AddWithValue("@FABRICANTE", $"%{fabricante}%");
                                 command.Parameters.AddWithValue("@DESCRIPCION", $"%{descripcion}%");
-                                // A null bodega is sent as an empty string, not as NULL, so
-                                // "@BODEGA IS NULL" is false and the filter matches only a
-                                // warehouse whose code is empty.
-                                command.Parameters.AddWithValue("@BODEGA", $"{bodega}");
+                                // A null bodega is sent as NULL, so "@BODEGA IS NULL" lets every
+                                // warehouse through.
+                                command.Parameters.AddWithValue("@BODEGA", (object?)bodega ?? DBNull.Value);
                                 command.CommandType = System.Data.CommandType.Text;
                                 using (var reader = await command.ExecuteReaderAsync())
                                 {
