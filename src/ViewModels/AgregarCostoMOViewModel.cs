@@ -84,21 +84,28 @@ class AgregarCostoMOViewModel : BaseNotifyPropertyChanges
         // on the UI thread. With no context, nothing loads.
         SynchronizationContext.Current?.Post(async _ =>
         {
-            var result = await ArticuloSoftlandService.GetAll();
-            Articulos = new ObservableCollection<ArticuloSoftlandModel>(result);
-
-            // Stored costs load after Articulos because each one is matched to an entry of
-            // Articulos by its Articulo code.
-            var costos = await CotiCostosMOService.GetAll();
-            if (costos.Any())
+            try
             {
-                costos.ToList().ForEach(i =>
+                var result = await ArticuloSoftlandService.GetAll();
+                Articulos = new ObservableCollection<ArticuloSoftlandModel>(result);
+
+                // Stored costs load after Articulos because each one is matched to an entry of
+                // Articulos by its Articulo code.
+                var costos = await CotiCostosMOService.GetAll();
+                if (costos.Any())
                 {
-                    // A stored code with no match in Articulos is left out of the list.
-                    var articulo = Articulos.FirstOrDefault(x => x.Articulo != null && x.Articulo.Equals(i.Articulo));
-                    if (articulo != null)
-                        ArticulosAgregados.Add(articulo);
-                });
+                    costos.ToList().ForEach(i =>
+                    {
+                        // A stored code with no match in Articulos is left out of the list.
+                        var articulo = Articulos.FirstOrDefault(x => x.Articulo != null && x.Articulo.Equals(i.Articulo));
+                        if (articulo != null)
+                            ArticulosAgregados.Add(articulo);
+                    });
+                }
+            }
+            catch (Exception ex)
+            {
+                _DialogService.ShowMessage(ex.Message, "ERROR", TipoMessageDialog.Error);
             }
         }, null);
 
@@ -141,9 +148,16 @@ class AgregarCostoMOViewModel : BaseNotifyPropertyChanges
     {
         if(ArticulosAgregados != null && ArticulosAgregados.Any())
         {
-            if (await CotiCostosMOService.Insert(ArticulosAgregados))
+            try
             {
-                _DialogService.ShowMessage("COSTOS PARA MANO OBRA GUARDADOS CON EXITO","GUARDADO", TipoMessageDialog.Information);
+                if (await CotiCostosMOService.Insert(ArticulosAgregados))
+                {
+                    _DialogService.ShowMessage("COSTOS PARA MANO OBRA GUARDADOS CON EXITO","GUARDADO", TipoMessageDialog.Information);
+                }
+            }
+            catch (Exception ex)
+            {
+                _DialogService.ShowMessage(ex.Message, "ERROR", TipoMessageDialog.Error);
             }
         }
     }
