@@ -44,7 +44,7 @@ namespace ElroVan.Views
         /// failure in loading or exporting is shown as a message instead of escaping the async void
         /// handler.
         /// </summary>
-        private async void Button_Click(object sender, RoutedEventArgs e)
+        private async void ExportarButton_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -83,10 +83,10 @@ namespace ElroVan.Views
                     {
                         try
                         {
-                            var _Articulos = await _ViewModel.SearchFromDB();
+                            var _Encontrados = await _ViewModel.SearchFromDB();
                             // SearchFromDB returns a count; zero or less is taken as no matches
                             // and the typed text is echoed back in the warning.
-                            if (_Articulos <= 0)
+                            if (_Encontrados <= 0)
                             {
                                 MessageBox.Show($"NO EXISTEN COINCIDENCIAS CON LA BUSQUEDA INGRESADA [{BuscarTextBox.Text}]", "RESULTADOS DE BUSQUEDA", MessageBoxButton.OK, MessageBoxImage.Warning);
                             }

@@ -21,7 +21,7 @@ namespace ElroVan.Views
             UsernameTextBox.Focus();
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void AceptarButton_Click(object sender, RoutedEventArgs e)
         {
             // The username must hold more than whitespace, but the password only has to be
             // non-empty, so a password of spaces passes this check.

@@ -19,7 +19,7 @@ namespace ElroVan.Views
         {
         }
 
-        private void ReenviarItemDelete_Click(object sender, RoutedEventArgs e)
+        private void ReenviarMenuItem_Click(object sender, RoutedEventArgs e)
         {
             if (DataContext is AutomataMensajeriaViewModel viewModel)
             {

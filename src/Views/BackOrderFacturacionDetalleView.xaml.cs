@@ -86,7 +86,7 @@ namespace ElroVan.Views
             StatusBackOrder.Text = $"ORDENES FACTURADAS {_Facturados} / {_Total}";
         }
 
-        private void SeleccionAllButton_Click(object sender, RoutedEventArgs e)
+        private void TodosButton_Click(object sender, RoutedEventArgs e)
         {
             BackOrderDetalleDataGrid.ItemsSource = Detalle;
             UpdateGrid();
@@ -116,7 +116,7 @@ namespace ElroVan.Views
             }
         }
 
-        private void SeleccionNoneButton_Click(object sender, RoutedEventArgs e)
+        private void PendientesButton_Click(object sender, RoutedEventArgs e)
         {
             // The grid gets a snapshot list, so its rows stop tracking later changes to Detalle
             // until it is loaded again.

@@ -27,9 +27,9 @@ public partial class BuscadorArticulos
 
     private async void BuscarButton_Click(object sender, RoutedEventArgs e)
     {
-        string Articulo = ArticuloTextBox.Text.Trim();
-        string Fabricante = FabricanteTextBox.Text.Trim();
-        string Descripcion = DescripcionTextBox.Text.Trim();
+        string articulo = ArticuloTextBox.Text.Trim();
+        string fabricante = FabricanteTextBox.Text.Trim();
+        string descripcion = DescripcionTextBox.Text.Trim();
 
         // SelectedValue is the warehouse object itself; a null selection (empty list or nothing
         // chosen) stops the search with an error instead of querying.
@@ -39,12 +39,12 @@ public partial class BuscadorArticulos
             return;
         }
 
-        var Resultado = await ArticuloSoftlandService.GetArticulosConExistencias(Articulo, Fabricante, Descripcion, bodega.Codigo);
+        var resultado = await ArticuloSoftlandService.GetArticulosConExistencias(articulo, fabricante, descripcion, bodega.Codigo);
 
         // An empty result keeps the previous grid contents and only warns.
-        if (Resultado != null && Resultado.Any())
+        if (resultado != null && resultado.Any())
         {
-            ArticulosDataGrid.ItemsSource = Resultado;
+            ArticulosDataGrid.ItemsSource = resultado;
         }
         else
         {
@@ -65,8 +65,8 @@ public partial class BuscadorArticulos
 
     private async void Window_Loaded(object sender, RoutedEventArgs e)
     {
-        var Bodegas = await BodegaSoftlandService.GetBodegas();
-        _Bodegas = new ObservableCollection<BodegaSoftlandModel>(Bodegas);
+        var bodegas = await BodegaSoftlandService.GetBodegas();
+        _Bodegas = new ObservableCollection<BodegaSoftlandModel>(bodegas);
 
         if (_Bodegas != null && _Bodegas.Any())
         {

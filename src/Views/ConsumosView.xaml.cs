@@ -6,7 +6,6 @@ using System.Collections;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 
 
@@ -20,13 +19,13 @@ namespace ElroVan.Views
 
     private void ConsumosDataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
     {
-    ConsumosModel? selectedItem = ((Selector) this.ConsumosDataGrid).SelectedItem as ConsumosModel;
-    if (selectedItem == null)
+    ConsumosModel? consumo = ConsumosDataGrid.SelectedItem as ConsumosModel;
+    if (consumo == null)
     return;
     new ConsumoDetailView()
     {
-    Consumo = selectedItem,
-    DataContext = ((object) new ConsumoTrasladoDetailViewModel(selectedItem.Orden, "C", selectedItem))
+    Consumo = consumo,
+    DataContext = new ConsumoTrasladoDetailViewModel(consumo.Orden, "C", consumo)
     }.Show();
   }
 
@@ -34,20 +33,20 @@ namespace ElroVan.Views
     {
     ConsumosCreateView consumosCreateView = new ConsumosCreateView()
     {
-    DataContext = ((object) new ConsumosCreateViewModel())
+    DataContext = new ConsumosCreateViewModel()
     };
     consumosCreateView.Show();
-    consumosCreateView.Closed += (EventHandler) ((s, c) => this.DataContext = ((object) new ConsumosViewmodel()));
+    consumosCreateView.Closed += (s, c) => DataContext = new ConsumosViewmodel();
   }
 
     private async void ExportarPdfButton_Click(object sender, RoutedEventArgs e)
     {
-    foreach (object current in ((MultiSelector) this.ConsumosDataGrid).SelectedItems.Cast<object>().ToList())
+    foreach (object current in ConsumosDataGrid.SelectedItems.Cast<object>().ToList())
     {
     if (current is ConsumosModel consumo)
     {
-        var dispositivos = await RequisicionService.GetExcelFormatRequisicion(consumo.Orden, "C");
-        PdfService.GenerarDocumentoConsumo(consumo, dispositivos);
+        var requisicion = await RequisicionService.GetExcelFormatRequisicion(consumo.Orden, "C");
+        PdfService.GenerarDocumentoConsumo(consumo, requisicion);
     }
     }
     }
@@ -61,12 +60,11 @@ namespace ElroVan.Views
     {
     bool authenticated = false;
     AuthBuilderView dialog = new AuthBuilderView();
-    bool? nullable = dialog.ShowDialog();
-    if (nullable.GetValueOrDefault())
+    if (dialog.ShowDialog() == true)
     {
-    UsuarioJalneliaModel? usuarioJalneliaModel = UsuarioService.GetUsuario(dialog.Username ?? string.Empty);
-    if (usuarioJalneliaModel?.Password != null)
-    authenticated = usuarioJalneliaModel.Password.Equals(dialog.Password);
+    UsuarioJalneliaModel? usuario = UsuarioService.GetUsuario(dialog.Username ?? string.Empty);
+    if (usuario?.Password != null)
+    authenticated = usuario.Password.Equals(dialog.Password);
     }
     if (!authenticated)
     {
@@ -74,22 +72,19 @@ namespace ElroVan.Views
     }
     else
     {
-    IList selectedItems = ((MultiSelector) this.ConsumosDataGrid).SelectedItems;
+    IList selectedItems = ConsumosDataGrid.SelectedItems;
     if (selectedItems == null)
     return;
     if (MessageBox.Show($"SE ELIMINARAN UN TOTAL DE {selectedItems.Count} CONSUMOS ¿DESEA CONTINUAR?", "CONFIRMAR ELIMINACION DE CONSUMOS", MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
     return;
-    foreach (object obj in (IEnumerable) selectedItems)
+    foreach (object item in selectedItems)
     {
-    if (obj != null && obj is ConsumosModel)
-    {
-    if (obj is ConsumosModel item1)
-    ConsumoService.Delete(item1.Orden, item1.Conjunto);
+    if (item is ConsumosModel consumo)
+    ConsumoService.Delete(consumo.Orden, consumo.Conjunto);
     }
-    }
-    if (!(((FrameworkElement) this).DataContext is ConsumosViewmodel dataContext1))
+    if (!(DataContext is ConsumosViewmodel viewModel))
     return;
-    dataContext1.Refresh();
+    viewModel.Refresh();
     }
     }
   }

@@ -2,7 +2,6 @@ using ElroVan.Core.Services;
 using ElroVan.Models;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 
 
@@ -17,13 +16,13 @@ namespace ElroVan.Views
 
     private void Window_Loaded(object sender, RoutedEventArgs e)
     {
-    ((TextBoxBase) this.DetalleReparacionRichTextBox)?.AppendText(this.Cotizacion?.DetalleReparacion);
-    ((TextBoxBase) this.DiagnosticoRichTextBox)?.AppendText(this.Cotizacion?.Diagnostico);
+    this.DetalleReparacionRichTextBox?.AppendText(this.Cotizacion?.DetalleReparacion);
+    this.DiagnosticoRichTextBox?.AppendText(this.Cotizacion?.Diagnostico);
   }
 
     private void AceptarButton_Click(object sender, RoutedEventArgs e)
     {
-    this.DialogResult = new bool?(true);
+    this.DialogResult = true;
   }
 
     private void SobreescribirButton_Click(object sender, RoutedEventArgs e)
@@ -38,8 +37,8 @@ namespace ElroVan.Views
     return;
     this.DetalleReparacionRichTextBox.Document = new FlowDocument();
     this.DiagnosticoRichTextBox.Document = new FlowDocument();
-    ((TextBoxBase) this.DetalleReparacionRichTextBox)?.AppendText(diagnosticos?.DetalleReparacion);
-    ((TextBoxBase) this.DiagnosticoRichTextBox)?.AppendText(diagnosticos?.Diagnostico);
+    this.DetalleReparacionRichTextBox?.AppendText(diagnosticos?.DetalleReparacion);
+    this.DiagnosticoRichTextBox?.AppendText(diagnosticos?.Diagnostico);
   }
 }
 }

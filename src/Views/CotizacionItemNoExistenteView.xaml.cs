@@ -73,12 +73,12 @@ namespace ElroVan.Views
                         CotizacionLineaId = $"{Guid.NewGuid()}",
                         Cantidad = cantidad,
                         Codigo = string.Empty,
-                        Precio = precio / (DesglozarIvaCheckBox.IsChecked == true ? (decimal)1.13 : (decimal)1.10),
+                        Precio = precio / (DesglosarIvaCheckBox.IsChecked == true ? 1.13m : 1.1m),
                         CodFabricante = CodigoTextBox.Text,
                         Descripcion = DescripcionTextBox.Text,
                         Subtotal = precio * cantidad,
                         NativeSource = false,
-                        NoAplicaPorcentajeVentas = AplicaPorcentajePrecioVentaCheckBox.IsChecked == true,
+                        NoAplicaPorcentajeVentas = NoAplicaPorcentajePrecioVentaCheckBox.IsChecked == true,
                     };
 
                     // Setting DialogResult closes the dialog, and it is reached only after Linea

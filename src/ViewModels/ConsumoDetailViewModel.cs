@@ -5,9 +5,9 @@ namespace ElroVan.ViewModels;
 /// <summary>
 /// Detail view model with no state yet.
 /// </summary>
-internal class ConsumoDetailViewMode : BaseNotifyPropertyChanges
+internal class ConsumoDetailViewModel : BaseNotifyPropertyChanges
 {
-    public ConsumoDetailViewMode()
+    public ConsumoDetailViewModel()
     {
         
     }

@@ -19,7 +19,7 @@ public partial class UrlUserModalView : Window
         InitializeComponent();
     }
 
-    private void Button_Click(object sender, RoutedEventArgs e)
+    private void AceptarButton_Click(object sender, RoutedEventArgs e)
     {
         // Both fields are required; a missing one shows an error and keeps the dialog open.
         if (string.IsNullOrEmpty(ServerTextBox.Text))
@@ -52,7 +52,7 @@ public partial class UrlUserModalView : Window
         DialogResult = true;
     }
 
-    private void Button_Click_1(object sender, RoutedEventArgs e)
+    private void CancelarButton_Click(object sender, RoutedEventArgs e)
     {
 
         DialogResult = false;
