@@ -25,8 +25,6 @@ public partial class App : Application
                 contextSync.Database.EnsureCreated();
                
                 var globales = await GlobalSettingService.GetSettings();
-                var connection = await context.SettingsSoftland.FirstOrDefaultAsync();
-                var jalnelia = await context.SettingsJalnelia.FirstOrDefaultAsync();
                 
                 // update local config from DB
                 if (globales != null)
@@ -41,13 +39,13 @@ public partial class App : Application
                     }
                 }
 
-                using(var fs = new StreamWriter(File.Create(Path.Combine(Environment.CurrentDirectory, "Version.app")), System.Text.Encoding.UTF8)) {                    
-                    fs.WriteLine($"{typeof(App).Assembly.GetName().Version}");
+                using(var writer = new StreamWriter(File.Create(Path.Combine(Environment.CurrentDirectory, "Version.app")), System.Text.Encoding.UTF8)) {                    
+                    writer.WriteLine($"{typeof(App).Assembly.GetName().Version}");
                 }
             }
-        }catch(Exception exp)
+        }catch(Exception ex)
         {
-            MessageBox.Show(exp.Message, "ERROR", MessageBoxButton.OK, MessageBoxImage.Error);
+            MessageBox.Show(ex.Message, "ERROR", MessageBoxButton.OK, MessageBoxImage.Error);
         }
         finally
         {

@@ -45,7 +45,7 @@ public partial class MainWindow : Window
         }
     }
 
-    private async void SettingsButton_Click(object sender, RoutedEventArgs e)
+    private async void SettingsRadioButton_Click(object sender, RoutedEventArgs e)
     {
         var context = this.DataContext as HomeViewModel;
 
@@ -60,16 +60,14 @@ public partial class MainWindow : Window
 
                     if (db.SettingsJalnelia.Any()) {
                         var dialog = new AuthBuilderView();
-                        var dialog_result = dialog.ShowDialog();
-
-                        if (dialog_result.HasValue && dialog_result.Value)
+                        if (dialog.ShowDialog() == true)
                         {
                             var user = UsuarioService.GetUsuario(dialog.Username ?? string.Empty);
 
                             if(user == null)
                             {
                                 MessageBox.Show("CREDENCIALES NO AUTENTICADAS", "ALERTA", MessageBoxButton.OK, MessageBoxImage.Warning);
-                                Unauthorized();
+                                ShowUnauthorized();
                                 return;
                             }
 
@@ -82,9 +80,7 @@ public partial class MainWindow : Window
                     {
                         var users = await db.Usuarios.ToListAsync();
                         var dialog = new AuthBuilderView();
-                        var dialog_result = dialog.ShowDialog();
-
-                        if (dialog_result.HasValue && dialog_result.Value)
+                        if (dialog.ShowDialog() == true)
                         {                      
                             var user = users.Where(x => x.Username == dialog.Username).FirstOrDefault();
 
@@ -117,7 +113,7 @@ public partial class MainWindow : Window
                 if (rdb != null && rdb.IsChecked.HasValue)
                 {
                     rdb.IsChecked = false;
-                    Unauthorized();
+                    ShowUnauthorized();
                 }
             }
         }
@@ -221,9 +217,7 @@ public partial class MainWindow : Window
         if (context != null && context.Autenticado == false)
         {
             var dialog = new AuthBuilderView();
-            var dialog_result = dialog.ShowDialog();
-
-            if (dialog_result.HasValue && dialog_result.Value)
+            if (dialog.ShowDialog() == true)
             {
                 UsuarioJalneliaModel? user = null;
                 try
@@ -243,24 +237,24 @@ public partial class MainWindow : Window
                 }
                 else
                 {
-                    Unauthorized();
+                    ShowUnauthorized();
                     MessageBox.Show("LAS CREDENCIALES INGRESADAS NO FUERON VALIDADAS, NOMBRE DE USUARIO O CONTRASEÑA INCORRECTOS", "ERROR DE AUTENTICACION", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
 
             }
             else
             {
-                Unauthorized();
+                ShowUnauthorized();
             }
         }
     }
 
-    private void Unauthorized()
+    private void ShowUnauthorized()
     {
         this.MainContent.Navigate(new Unauthorized());
     }
 
-    private void LogOffButton_Click(object sender, RoutedEventArgs e)
+    private void LogOffRadioButton_Click(object sender, RoutedEventArgs e)
     {
 
         var path = System.Diagnostics.Process.GetCurrentProcess()?.MainModule?.FileName;

@@ -76,9 +76,9 @@ class AgregarCostoMOViewModel : BaseNotifyPropertyChanges
 
     private readonly IDialogService _DialogService;
 
-    public AgregarCostoMOViewModel(IDialogService DialogService)
+    public AgregarCostoMOViewModel(IDialogService dialogService)
     {
-        _DialogService = DialogService;
+        _DialogService = dialogService;
 
         // Loading is posted to the current synchronization context, so it runs after construction
         // on the UI thread. With no context, nothing loads.
@@ -94,10 +94,10 @@ class AgregarCostoMOViewModel : BaseNotifyPropertyChanges
                 var costos = await CotiCostosMOService.GetAll();
                 if (costos.Any())
                 {
-                    costos.ToList().ForEach(i =>
+                    costos.ToList().ForEach(costo =>
                     {
                         // A stored code with no match in Articulos is left out of the list.
-                        var articulo = Articulos.FirstOrDefault(x => x.Articulo != null && x.Articulo.Equals(i.Articulo));
+                        var articulo = Articulos.FirstOrDefault(x => x.Articulo != null && x.Articulo.Equals(costo.Articulo));
                         if (articulo != null)
                             ArticulosAgregados.Add(articulo);
                     });

@@ -124,17 +124,17 @@ internal class AutomataMensajeriaViewModel : BaseNotifyPropertyChanges
         Stopwatch stopwatch = new();
         stopwatch.Start();
 
-        ObservableCollection<AutomataMensajeria> automata = [];
+        ObservableCollection<AutomataMensajeria> mensajes = [];
         var datos = AutomataMensajeriaService.GetMensajeria();
 
         foreach (var item in datos)
         {
-            automata.Add(item);
+            mensajes.Add(item);
         }
 
-        AutomataMensajerias = automata;
+        AutomataMensajerias = mensajes;
         // The search filters this copy, so clearing it shows the loaded list.
-        _Temporal = [.. automata];
+        _Temporal = [.. mensajes];
 
         stopwatch.Stop();
         IsRefresh = false;

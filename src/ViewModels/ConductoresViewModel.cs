@@ -108,9 +108,7 @@ internal class ConductoresViewModel : BaseNotifyPropertyChanges
     {
         if (Conductor == null) return;
 
-        bool conf = _dialogService.ShowConfirmation("DESEA ELIMINAR EL CONDUCTOR ", "CONFIRMACION");
-
-        if (conf)
+        if (_dialogService.ShowConfirmation("DESEA ELIMINAR EL CONDUCTOR ", "CONFIRMACION"))
         {
             // The driver is kept here, as the selection may change while the delete runs.
             var conductor = Conductor;
@@ -118,9 +116,9 @@ internal class ConductoresViewModel : BaseNotifyPropertyChanges
             {
                 try
                 {
-                    var done = await ConductoresService.Delete(conductor);                
+                    var eliminados = await ConductoresService.Delete(conductor);                
 
-                    if (done > 0)
+                    if (eliminados > 0)
                     {
                         Conductores.Remove(conductor);
                         Conductor = new();

@@ -121,7 +121,7 @@ namespace ElroVan.ViewModels
                             return;
                         }
 
-                        var result = await VehiculoService.Update(Vehiculo ?? new VehiculoModel());
+                        await VehiculoService.Update(Vehiculo ?? new VehiculoModel());
 
                         Vehiculo = new VehiculoModel();
                     }
@@ -142,9 +142,7 @@ namespace ElroVan.ViewModels
             if (Vehiculo != null)
             {
 
-                var result = _dialogService.ShowConfirmation($"DESEA ELIMINAR EL VEHICULO ", "CONFIRMACION");
-
-                if (result)
+                if (_dialogService.ShowConfirmation($"DESEA ELIMINAR EL VEHICULO ", "CONFIRMACION"))
                 {
 
                     // The vehicle is kept here, as the selection may change while the delete runs.
@@ -153,10 +151,10 @@ namespace ElroVan.ViewModels
                     {
                         try
                         {
-                            int selected = await VehiculoService.Delete(vehiculo);
+                            int eliminados = await VehiculoService.Delete(vehiculo);
 
                             // A zero result leaves both the list and the selection unchanged.
-                            if (selected > 0)
+                            if (eliminados > 0)
                             {
                                 Vehiculos.Remove(vehiculo);
                                 Vehiculo = new VehiculoModel();

@@ -35,13 +35,9 @@ namespace ElroVan.Views
                 {
                     // Items that are not BodegaSoftlandModel are skipped rather than failing the
                     // cast.
-                    if (item is BodegaSoftlandModel)
+                    if (item is BodegaSoftlandModel bodega)
                     {
-                        BodegaSoftlandModel? selectedItem = item as BodegaSoftlandModel;
-                        if (selectedItem != null)
-                        {
-                            lista.Add(selectedItem);
-                        }
+                        lista.Add(bodega);
                     }
                 }
 

@@ -33,13 +33,9 @@ namespace ElroVan.Views
                 foreach (object item in this.BodegasListBox.SelectedItems)
                 {
                     // Items of any other type are ignored.
-                    if (item is BodegaSoftlandModel)
+                    if (item is BodegaSoftlandModel bodega)
                     {
-                        BodegaSoftlandModel? selectedItem = item as BodegaSoftlandModel;
-                        if (selectedItem != null)
-                        {
-                            lista.Add(selectedItem);
-                        }
+                        lista.Add(bodega);
                     }
                 }
 

@@ -101,12 +101,12 @@ namespace ElroVan.Views
 
         private void FechaFinalDatePicker_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            e.Handled = ValidDateInput(e.Text);
+            e.Handled = IsInvalidDateInput(e.Text);
         }
 
         private void FechaInicioDatePicker_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            e.Handled = ValidDateInput(e.Text);
+            e.Handled = IsInvalidDateInput(e.Text);
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace ElroVan.Views
         /// result sets Handled, so such keystrokes are blocked and typed dates are limited to
         /// digits and slashes.
         /// </summary>
-        private bool ValidDateInput(string input)
+        private bool IsInvalidDateInput(string input)
         {
             Regex regex = new(@"[^0-9/]");
             return regex.IsMatch(input);
@@ -124,15 +124,12 @@ namespace ElroVan.Views
         {
             try
             {
-                List<ResponsableGarantiaJalnelia> equipos = [];
+                List<ResponsableGarantiaJalnelia> responsables = [];
                 foreach (var selectedItem in this.ResponsablesGarantiasListBox.SelectedItems)
                 {
-                    if (selectedItem is ResponsableGarantiaJalnelia)
+                    if (selectedItem is ResponsableGarantiaJalnelia responsable)
                     {
-                        if (selectedItem is ResponsableGarantiaJalnelia equipoModel)
-                        {
-                            equipos.Add(equipoModel);
-                        }
+                        responsables.Add(responsable);
                     }
                 }
 
@@ -141,9 +138,9 @@ namespace ElroVan.Views
                     // Unlike the other lists, responsables are merged into the existing selection
                     // by IdResponsable: those listed now follow the list box, those chosen under
                     // another garantía stay until ClearAllControls empties them.
-                    List<ResponsableGarantiaJalnelia> rlista = [.. context.ResponsableGarantiasSelected.Where(x => !this.ResponsablesGarantiasListBox.Items.OfType<ResponsableGarantiaJalnelia>().Any(y => y.IdResponsable == x.IdResponsable))];
-                    rlista.AddRange(equipos.Where(x => !rlista.Select(y => y.IdResponsable).Contains(x.IdResponsable)));
-                    context.ResponsableGarantiasSelected = [.. rlista];
+                    List<ResponsableGarantiaJalnelia> seleccionados = [.. context.ResponsableGarantiasSelected.Where(x => !this.ResponsablesGarantiasListBox.Items.OfType<ResponsableGarantiaJalnelia>().Any(y => y.IdResponsable == x.IdResponsable))];
+                    seleccionados.AddRange(responsables.Where(x => !seleccionados.Select(y => y.IdResponsable).Contains(x.IdResponsable)));
+                    context.ResponsableGarantiasSelected = [.. seleccionados];
                 }
             }
             catch (Exception ex)
@@ -159,12 +156,9 @@ namespace ElroVan.Views
                 List<MarcaModel> marcas = [];
                 foreach (var selectedItem in this.MarcasListBox.SelectedItems)
                 {
-                    if (selectedItem is MarcaModel)
+                    if (selectedItem is MarcaModel marcaModel)
                     {
-                        if (selectedItem is MarcaModel marcaModel)
-                        {
-                            marcas.Add(marcaModel);
-                        }
+                        marcas.Add(marcaModel);
                     }
                 }
 
@@ -188,12 +182,9 @@ namespace ElroVan.Views
                 List<EstadoModel> estados = [];
                 foreach (var selectedItem in this.EstadosListBox.SelectedItems)
                 {
-                    if (selectedItem is EstadoModel)
+                    if (selectedItem is EstadoModel estadoModel)
                     {
-                        if (selectedItem is EstadoModel estadoModel)
-                        {
-                            estados.Add(estadoModel);
-                        }
+                        estados.Add(estadoModel);
                     }
                 }
 
@@ -298,12 +289,9 @@ namespace ElroVan.Views
                 List<RazonModel> razones = [];
                 foreach (var selectedItem in this.RazonesListBox.SelectedItems)
                 {
-                    if (selectedItem is RazonModel)
+                    if (selectedItem is RazonModel razonModel)
                     {
-                        if (selectedItem is RazonModel razonModel)
-                        {
-                            razones.Add(razonModel);
-                        }
+                        razones.Add(razonModel);
                     }
                 }
 

@@ -21,54 +21,54 @@ namespace ElroVan.Views
         private void RepuestosAsignadosButton_Click(object sender, RoutedEventArgs e)
         {
             RequisicionAsignadaTecnicoViewModel vm = new();
-            RequisicionAsignadoTecnicoReporteView admin = new()
+            RequisicionAsignadoTecnicoReporteView ventana = new()
             {
                 DataContext = vm
             };
-            admin.Show();
+            ventana.Show();
         }
 
         private void AplicacionConsumosButton_Click(object sender, RoutedEventArgs e)
         {
             ReporteConsumosAplicadosViewModel vm = new();
-            ReporteConsumosAplicados admin = new()
+            ReporteConsumosAplicados ventana = new()
             {
                 DataContext = vm
             };
-            admin.Show();
+            ventana.Show();
         }
 
-        private void RotacionInventarioExistente_Click(object sender, RoutedEventArgs e)
+        private void RotacionInventarioExistenteButton_Click(object sender, RoutedEventArgs e)
         {
             ReporteRotacionInventarioExistenteViewModel vm = new();
-            ReporteRotacionInventarioExistente admin = new()
+            ReporteRotacionInventarioExistente ventana = new()
             {
                 DataContext = vm
             };
-            admin.Show();
+            ventana.Show();
         }
 
         private void InventarioGeneralButton_Click(object sender, RoutedEventArgs e)
         {
             ReporteInventarioGeneralViewModel vm = new();
-            ReporteInventarioGeneral admin = new()
+            ReporteInventarioGeneral ventana = new()
             {
                 DataContext = vm
             };
-            admin.Show();
+            ventana.Show();
         }
 
         /// <summary>
         /// Each click opens a new independent window with its own fresh view model; earlier windows
         /// stay open and keep their filters.
         /// </summary>
-        private void ReporteSabana_Click(object sender, RoutedEventArgs e)
+        private void ReporteSabanaButton_Click(object sender, RoutedEventArgs e)
         {
-            ReporteSabanaView admin = new()
+            ReporteSabanaView ventana = new()
             {
                 DataContext = new ReporteSabanaViewModel()
             };
-            admin.Show();
+            ventana.Show();
         }
     }
 }

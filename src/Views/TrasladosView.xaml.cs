@@ -32,7 +32,7 @@ public partial class TrasladosView : Page
     {
         // Only a row that is a TrasladoModel opens details; "T" is the same type code the PDF
         // export uses.
-        if ((TrasladosDataGrid.SelectedItem as TrasladoModel) is TrasladoModel traslado)
+        if (TrasladosDataGrid.SelectedItem is TrasladoModel traslado)
         {
             TrasladoDetailsView view = new TrasladoDetailsView() { Traslado = traslado, DataContext = new ConsumoTrasladoDetailViewModel(traslado.Orden, "T") };
             view.Show();
@@ -41,15 +41,15 @@ public partial class TrasladosView : Page
 
     private async void ExportarPdfButton_Click(object sender, RoutedEventArgs e)
     {
-        var select = TrasladosDataGrid.SelectedItems.Cast<object>().ToList();
+        var seleccionados = TrasladosDataGrid.SelectedItems.Cast<object>().ToList();
         // Each selected transfer gets its own PDF, with details fetched one at a time in selection
         // order.
-        foreach (var item in select)
+        foreach (var item in seleccionados)
         {
-            if (item as TrasladoModel is TrasladoModel traslado)
+            if (item is TrasladoModel traslado)
             {
-                var detalles = await RequisicionService.GetExcelFormatRequisicion(traslado.Orden, "T");
-                PdfService.GenerarDocumentoTraslado(traslado, detalles);
+                var requisicion = await RequisicionService.GetExcelFormatRequisicion(traslado.Orden, "T");
+                PdfService.GenerarDocumentoTraslado(traslado, requisicion);
             }
         }
     }
