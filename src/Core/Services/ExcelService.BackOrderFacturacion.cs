@@ -49,9 +49,9 @@ internal partial class ExcelService
 
         // The style indexes used on the cells (1, 2, 4) refer to entries in the stylesheet from
         // GenerateStyleSheet, so they must stay in step with it.
-        var dateStyle = workbookPart.AddNewPart<WorkbookStylesPart>();
-        dateStyle.Stylesheet = GenerateStyleSheet();
-        dateStyle.Stylesheet.Save();
+        var stylesPart = workbookPart.AddNewPart<WorkbookStylesPart>();
+        stylesPart.Stylesheet = GenerateStyleSheet();
+        stylesPart.Stylesheet.Save();
 
         foreach(var item in data)
         {
@@ -62,7 +62,7 @@ internal partial class ExcelService
 
                 // A null item gives empty cells instead of failing, so the row count always
                 // matches the input count.
-                var n_ordenCell = new Cell()
+                var ordenCell = new Cell()
                 {
                     CellValue = new CellValue($"{item?.Orden}"),
                     DataType = CellValues.String,
@@ -78,7 +78,7 @@ internal partial class ExcelService
                     StyleIndex = 4
                 };
 
-                var n_facturaCell = new Cell()
+                var facturaCell = new Cell()
                 {
                     CellValue = new CellValue(item?.Factura ?? ""),
                     DataType = CellValues.String,
@@ -106,7 +106,7 @@ internal partial class ExcelService
                     StyleIndex = 1,
                 };
 
-                newRow.Append(n_ordenCell, fechaOrden, n_facturaCell, clienteCell, fechaModificacion, modificadoPor);
+                newRow.Append(ordenCell, fechaOrden, facturaCell, clienteCell, fechaModificacion, modificadoPor);
                 worksheetPart.Worksheet.GetFirstChild<SheetData>()?.Append(newRow);
 
 
@@ -120,12 +120,12 @@ internal partial class ExcelService
             }
         }
 
-        var sheeData = worksheetPart.Worksheet.GetFirstChild<SheetData>();
+        var sheetData = worksheetPart.Worksheet.GetFirstChild<SheetData>();
 
         // Columns must come before SheetData in a worksheet's child order, so the column
         // definitions are inserted ahead of it once the rows are written rather than appended
         // after.
-        worksheetPart.Worksheet.InsertBefore(GenerateBakOrderColumns(), sheeData);
+        worksheetPart.Worksheet.InsertBefore(GenerateBackOrderColumns(), sheetData);
 
         workbookPart.Workbook.Save();
         // The package is written to disk on dispose, and it has to be closed before the file is

@@ -18,10 +18,10 @@ internal partial class ExcelService
     {
         // A new GUID-named file in the temp folder avoids clashing with an earlier export that is
         // still open in a spreadsheet program.
-        var udi = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.xlsx");
+        var filePath = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.xlsx");
 
         spreadsheet = SpreadsheetDocument
-                .Create(udi,
+                .Create(filePath,
                 SpreadsheetDocumentType.Workbook);
 
         var workbookPart = spreadsheet.AddWorkbookPart();
@@ -245,6 +245,6 @@ internal partial class ExcelService
 
         // Passing the file path to explorer opens it with whatever program is registered for
         // .xlsx.
-        Process.Start("explorer.exe", udi);
+        Process.Start("explorer.exe", filePath);
     }
 }

@@ -75,13 +75,13 @@ namespace ElroVan.Core.Services
                 try
                 {
                     var row = new Row();
-                    Cell cell1 = new Cell()
+                    Cell nivelCell = new Cell()
                     {
                         CellValue = new CellValue(item?.Nivel ?? ""),
                         DataType = CellValues.String,
                         StyleIndex = 1
                     };
-                    Cell cell2 = new Cell()
+                    Cell articuloCell = new Cell()
                     {
                         CellValue = new CellValue(item?.Articulo ?? ""),
                         DataType = CellValues.String,
@@ -89,7 +89,7 @@ namespace ElroVan.Core.Services
                     };
                     // Only the description passes through the XML sanitizer; the other text fields
                     // are written as they come.
-                    Cell cell3 = new Cell()
+                    Cell descripcionCell = new Cell()
                     {
                         CellValue = new CellValue(SanitizeXmlDocument.SanitizeXmlString(item?.Descripcion ?? "") ?? ""),
                         DataType = CellValues.String,
@@ -98,19 +98,19 @@ namespace ElroVan.Core.Services
                     // Invariant culture keeps the decimal point a dot, which a Number cell
                     // requires; a comma-decimal culture would write a value the spreadsheet cannot
                     // read as a number. A null item gives an empty number cell.
-                    Cell cell4 = new Cell()
+                    Cell precioCell = new Cell()
                     {
                         CellValue = new CellValue(item?.Precio.ToString(CultureInfo.InvariantCulture) ?? ""),
                         DataType = CellValues.Number,
                         StyleIndex = 3
                     };
-                    Cell cell5 = new Cell()
+                    Cell versionCell = new Cell()
                     {
                         CellValue = new CellValue($"{item?.Version}"),
                         DataType = CellValues.Number,
                         StyleIndex = 3
                     };
-                    row.Append(cell1, cell2, cell3, cell4, cell5);
+                    row.Append(nivelCell, articuloCell, descripcionCell, precioCell, versionCell);
                     worksheetPart.Worksheet.GetFirstChild<SheetData>()?.Append(row);
                 }
                 catch (Exception ex)

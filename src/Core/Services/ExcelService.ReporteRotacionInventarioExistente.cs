@@ -22,7 +22,7 @@ namespace ElroVan.Core.Services
         {
             // A fresh GUID name means each export gets its own file in the temp folder, so
             // repeated exports never overwrite one another.
-            string filePath = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid().ToString()}.xlsx");
+            string filePath = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.xlsx");
             // The spreadsheet handle is assigned here and disposed at the end of this method, or by
             // a failing row before it rethrows.
             // Nothing between these two points should keep it open or reuse it.
@@ -255,11 +255,11 @@ namespace ElroVan.Core.Services
             }
             // The SheetData reference is taken after all rows have been added. It is the element
             // the column definitions must precede.
-            var tecnicos = worksheetPart.Worksheet.GetFirstChild<SheetData>();
+            var sheetData = worksheetPart.Worksheet.GetFirstChild<SheetData>();
             // The spreadsheet schema requires the Columns element to come before SheetData inside
             // the worksheet. Appending it after would give a file that spreadsheet applications
             // may reject or repair.
-            worksheetPart.Worksheet.InsertBefore(GenerateColumnsRequisicionesAsignadasTecnicos(), tecnicos);
+            worksheetPart.Worksheet.InsertBefore(GenerateColumnsRequisicionesAsignadasTecnicos(), sheetData);
             // The workbook is saved before disposal so that the sheet list and its relationships
             // are written out.
             workbookpart.Workbook.Save();

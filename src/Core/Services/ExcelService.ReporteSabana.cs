@@ -263,7 +263,7 @@ namespace ElroVan.Core.Services
                         StyleIndex = 1
                     };
 
-                    var dianostico = new DocumentFormat.OpenXml.Spreadsheet.Cell()
+                    var diagnostico = new DocumentFormat.OpenXml.Spreadsheet.Cell()
                     {
                         CellValue = new CellValue($"{item?.Diagnostico ?? ""}"),
                         DataType = CellValues.String,
@@ -585,7 +585,7 @@ namespace ElroVan.Core.Services
                     // the header list cell by cell. Fifty-eight cells are appended here, and the
                     // header row also has fifty-eight entries. A cell object can have only one
                     // parent, which is why each row builds new cells.
-                    row.Append( fecha, orden, ordenManual, ordenCrm, ordenCompraCRM, tipoIngreso, courier, marca, modelo, tipo, imei, imei2, serialNumber, operador,color,fallaCliente, falla,  dianostico, detalleReparacion, accesorio, estadoFisico, estado, estatus, tecnico, presupuesto, costoReparacion, costoRepuesto, descripcion, garantia, responsableGarantia,  gama, nivel, cobroGarantia, fechaCompra, factura, estadoPresupuesto, detalleLlamada,
+                    row.Append( fecha, orden, ordenManual, ordenCrm, ordenCompraCRM, tipoIngreso, courier, marca, modelo, tipo, imei, imei2, serialNumber, operador,color,fallaCliente, falla,  diagnostico, detalleReparacion, accesorio, estadoFisico, estado, estatus, tecnico, presupuesto, costoReparacion, costoRepuesto, descripcion, garantia, responsableGarantia,  gama, nivel, cobroGarantia, fechaCompra, factura, estadoPresupuesto, detalleLlamada,
                         cliente,lugarDeCompra,agenciaEnvia,numeroContacto,correoElectronico,direccion,tipoDocumento,documento,fechaReparacion, fechaEntrega, estadoEntrega,  numeroFacturaEntrega, valorFacturaEntrega, fechaProgramada,fechaProximaVisita, dias, pais, departamento, municipio, recibido,canalVenta);
                     // The row goes to the same SheetData the header went to, after all rows
                     // appended before it.

@@ -39,7 +39,7 @@ internal partial class ExcelService
         workbookStylesPart.Stylesheet = GenerateStyleSheetRequisicion();
         workbookStylesPart.Stylesheet.Save();
         
-        Row row1 = new Row(
+        Row titleRow = new Row(
             new Cell() { CellValue = new CellValue("REQUISICION DE REPUESTOS"), DataType = CellValues.String, StyleIndex = 3}
         );
         
@@ -84,7 +84,7 @@ internal partial class ExcelService
             new Cell() { CellValue = new CellValue(requisicion.OrdenServicio.Tecnico ?? ""), DataType = CellValues.String }
         );
         
-        Row row2 = new Row(
+        Row headerRow = new Row(
             new Cell() { CellValue = new CellValue("CANT."), DataType = CellValues.String, StyleIndex = 2},
             new Cell() { CellValue = new CellValue("COD"), DataType = CellValues.String, StyleIndex = 2},
             new Cell() { CellValue = new CellValue("COD FABRICANTE"), DataType = CellValues.String, StyleIndex = 2},
@@ -102,7 +102,7 @@ internal partial class ExcelService
         // five header rows and a blank spacer put the column header on row 8.
         worksheetPart.Worksheet
             .GetFirstChild<SheetData>()
-            ?.Append(row1, rowOds, rowOds2, rowOds3, rowOds4, rowOds5, new Row(), row2);
+            ?.Append(titleRow, rowOds, rowOds2, rowOds3, rowOds4, rowOds5, new Row(), headerRow);
 
         foreach (var item in requisicion.Requisiciones)
         {
@@ -112,28 +112,28 @@ internal partial class ExcelService
 
                 // The quantity is written as a numeric cell. A null item gives an empty value
                 // here.
-                Cell cell1 = new Cell { CellValue = new CellValue($"{item?.Cantidad}"), DataType = CellValues.Number, StyleIndex = 1 };
-                Cell cell2 = new Cell { CellValue = new CellValue(item?.Codigo ?? ""), DataType = CellValues.String, StyleIndex = 1 };
-                Cell cell3 = new Cell { CellValue = new CellValue(item?.CodigoFabricante ?? ""), DataType = CellValues.String, StyleIndex = 1 };
+                Cell cantidadCell = new Cell { CellValue = new CellValue($"{item?.Cantidad}"), DataType = CellValues.Number, StyleIndex = 1 };
+                Cell codigoCell = new Cell { CellValue = new CellValue(item?.Codigo ?? ""), DataType = CellValues.String, StyleIndex = 1 };
+                Cell codigoFabricanteCell = new Cell { CellValue = new CellValue(item?.CodigoFabricante ?? ""), DataType = CellValues.String, StyleIndex = 1 };
                 // The description is passed through SanitizeXmlString before it goes into the
                 // cell's XML text. The final ?? "" still yields an empty cell if that call returns
                 // null.
-                Cell cell4 = new Cell
+                Cell descripcionCell = new Cell
                     { CellValue = new CellValue(SanitizeXmlDocument.SanitizeXmlString(item?.Descripcion ?? "") ?? ""), DataType = CellValues.String, StyleIndex = 1 };
-                Cell cell5 = new Cell { CellValue = new CellValue(item?.Estado ?? ""), DataType = CellValues.String, StyleIndex = 1 };
+                Cell estadoCell = new Cell { CellValue = new CellValue(item?.Estado ?? ""), DataType = CellValues.String, StyleIndex = 1 };
 
                 // There are always eleven cells, one per header column. The four after the
                 // description keep ESTADO in the ninth column, so this list must change together
-                // with row2.
-                row.Append(cell1,
-                    cell2,
-                    cell3,
-                    cell4,
+                // with headerRow.
+                row.Append(cantidadCell,
+                    codigoCell,
+                    codigoFabricanteCell,
+                    descripcionCell,
                     new Cell { StyleIndex = 1 },
                     new Cell { StyleIndex = 1 },
                     new Cell { StyleIndex = 1 },
                     new Cell { StyleIndex = 1 },
-                    cell5,
+                    estadoCell,
                     new Cell { StyleIndex = 1 },
                     new Cell { StyleIndex = 1 }
                 );
@@ -147,21 +147,21 @@ internal partial class ExcelService
             }
         }
         
-        Row row3 = new Row(
+        Row entregaBodegaRow = new Row(
             new Cell() { CellValue = new CellValue("ENTREGA BODEGA:"), DataType = CellValues.String },
             new Cell { StyleIndex = 4},
             new Cell { StyleIndex = 4},
             new Cell { StyleIndex = 4}
         );
         
-        Row row4 = new Row(
+        Row recibeTecnicoRow = new Row(
             new Cell() { CellValue = new CellValue("RECIBE TECNICO:"), DataType = CellValues.String },
             new Cell { StyleIndex = 4},
             new Cell { StyleIndex = 4},
             new Cell { StyleIndex = 4}
         );
         
-        Row row5 = new Row(
+        Row recibeBodegaRow = new Row(
             new Cell() { CellValue = new CellValue("RECIBE BODEGA:"), DataType = CellValues.String },
             new Cell { StyleIndex = 4},
             new Cell { StyleIndex = 4},
@@ -169,7 +169,7 @@ internal partial class ExcelService
         );
         
         // Blank rows separate the signature lines from each other and from the last item.
-        worksheetPart.Worksheet.GetFirstChild<SheetData>()?.Append(new Row(), row3, new Row(), row4, new Row(), row5);
+        worksheetPart.Worksheet.GetFirstChild<SheetData>()?.Append(new Row(), entregaBodegaRow, new Row(), recibeTecnicoRow, new Row(), recibeBodegaRow);
 
         var sheetData = worksheetPart.Worksheet.GetFirstChild<SheetData>();
         // Open XML schema order requires Columns before SheetData and MergeCells after it.

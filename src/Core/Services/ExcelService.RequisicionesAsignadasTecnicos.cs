@@ -193,11 +193,11 @@ namespace ElroVan.Core.Services
                 }
             }
 
-            var Columns = worksheetpart.Worksheet?.GetFirstChild<SheetData>();
+            var sheetData = worksheetpart.Worksheet?.GetFirstChild<SheetData>();
             // The worksheet schema requires the columns element to come before the sheet data, so
             // it is inserted ahead of SheetData rather than appended. Appending it after the rows
             // would produce a file that spreadsheet applications report as damaged.
-            worksheetpart.Worksheet?.InsertBefore(GenerateColumnsRequisicionesAsignadasTecnicos(), Columns);
+            worksheetpart.Worksheet?.InsertBefore(GenerateColumnsRequisicionesAsignadasTecnicos(), sheetData);
 
             workbookpart.Workbook.Save();
             // Disposing writes the package to disk and releases the file handle. It has to happen

@@ -16,7 +16,7 @@ namespace ElroVan.Core.Services
         {
                 // A new GUID per call gives each export its own file name in the temp folder, so
                 // repeated exports never overwrite each other.
-                string path = System.IO.Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid().ToString()}.xlsx");
+                string path = System.IO.Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.xlsx");
                 spreadsheet = SpreadsheetDocument.Create(path, SpreadsheetDocumentType.Workbook);
                 var workbookpart = spreadsheet.AddWorkbookPart();
                 workbookpart.Workbook = new Workbook();
@@ -36,12 +36,12 @@ namespace ElroVan.Core.Services
 
                 // StyleIndex 1, 2 and 3 used below index into the cell formats built by
                 // GenerateStyleSheet, so that stylesheet must define at least four formats.
-                WorkbookStylesPart wbsp = workbookpart.AddNewPart<WorkbookStylesPart>();
-                wbsp.Stylesheet = GenerateStyleSheet();
-                wbsp.Stylesheet.Save();
+                WorkbookStylesPart stylesPart = workbookpart.AddNewPart<WorkbookStylesPart>();
+                stylesPart.Stylesheet = GenerateStyleSheet();
+                stylesPart.Stylesheet.Save();
 
                 // Header cells use StyleIndex 2, data cells 1, and the three amount columns 3.
-                Row headers = new Row(
+                Row headerRow = new Row(
                     new Cell { DataType = CellValues.String, CellValue = new CellValue("ORDEN"), StyleIndex = 2 },
                     new Cell { DataType = CellValues.String, CellValue = new CellValue("ORDEN MANUAL"), StyleIndex = 2 },
                     new Cell { DataType = CellValues.String, CellValue = new CellValue("MARCA"), StyleIndex = 2 },
@@ -59,7 +59,7 @@ namespace ElroVan.Core.Services
                     new Cell { DataType = CellValues.String, CellValue = new CellValue("GARANTIA"), StyleIndex = 2 },
                     new Cell { DataType = CellValues.String, CellValue = new CellValue("RESPONSABLE GARANTIA"), StyleIndex = 2 }
                 );
-                worksheetPart.Worksheet.GetFirstChild<SheetData>()?.Append(headers);
+                worksheetPart.Worksheet.GetFirstChild<SheetData>()?.Append(headerRow);
 
                 foreach (var detalle in detalles)
                 {

@@ -62,23 +62,23 @@ namespace ElroVan.Core.Services
             stylesPart.Stylesheet.Save(); //The WorkbookStylesPart object is created and saved.  
 
             var headerRow = new Row(
-                new Cell{ CellValue = new("ARTICULO"),             DataType = CellValues.String, StyleIndex = (UInt32Value)2U },
-                new Cell{ CellValue = new("CODIGO FABRICANTE"),    DataType = CellValues.String, StyleIndex = (UInt32Value)2U },
-                new Cell{ CellValue = new("DESCRIPCION"),          DataType = CellValues.String, StyleIndex = (UInt32Value)2U }
+                new Cell{ CellValue = new("ARTICULO"),             DataType = CellValues.String, StyleIndex = 2 },
+                new Cell{ CellValue = new("CODIGO FABRICANTE"),    DataType = CellValues.String, StyleIndex = 2 },
+                new Cell{ CellValue = new("DESCRIPCION"),          DataType = CellValues.String, StyleIndex = 2 }
             );
 
             foreach (var bodega in bodegas)
             {
                 // One header column per warehouse follows the three fixed columns, e.g. three
                 // warehouses give six columns in total.
-                headerRow.Append(new Cell { CellValue = new($"BODEGA {bodega.Codigo}"), DataType = CellValues.String, StyleIndex = (UInt32Value)2U });
+                headerRow.Append(new Cell { CellValue = new($"BODEGA {bodega.Codigo}"), DataType = CellValues.String, StyleIndex = 2 });
             }
 
             //Add Header  
             worksheetPart.Worksheet.GetFirstChild<SheetData>()?.Append(headerRow);
 
             //Add Items in the table.  
-            foreach (var Articulo in data)
+            foreach (var articulo in data)
             {
                 try
                 {
@@ -88,23 +88,23 @@ namespace ElroVan.Core.Services
                     // without a value.
                     Cell articuloCell = new()
                     {
-                        CellValue = new(SanitizeXmlDocument.SanitizeXmlString(Articulo?.Articulo ?? "") ?? ""),
+                        CellValue = new(SanitizeXmlDocument.SanitizeXmlString(articulo?.Articulo ?? "") ?? ""),
                         DataType = CellValues.String,
-                        StyleIndex = (UInt32Value)1U
+                        StyleIndex = 1
                     };
 
                     Cell codigoFabricanteCell = new()
                     {
-                        CellValue = new(SanitizeXmlDocument.SanitizeXmlString(Articulo?.CodigoFabricante ?? "") ?? ""),
+                        CellValue = new(SanitizeXmlDocument.SanitizeXmlString(articulo?.CodigoFabricante ?? "") ?? ""),
                         DataType = CellValues.String,
-                        StyleIndex = (UInt32Value)1U
+                        StyleIndex = 1
                     };
 
                     Cell descripcionCell = new()
                     {
-                        CellValue = new(SanitizeXmlDocument.SanitizeXmlString(Articulo?.Descripcion ?? "") ?? ""),
+                        CellValue = new(SanitizeXmlDocument.SanitizeXmlString(articulo?.Descripcion ?? "") ?? ""),
                         DataType = CellValues.String,
-                        StyleIndex = (UInt32Value)1U
+                        StyleIndex = 1
                     };
 
                     row.Append(articuloCell, codigoFabricanteCell, descripcionCell);
@@ -117,7 +117,7 @@ namespace ElroVan.Core.Services
                         // Stock is looked up per product and warehouse; when no record matches,
                         // the interpolated value is empty, leaving a blank numeric cell for that
                         // warehouse.
-                        row.Append(new Cell { CellValue = new(FormattableString.Invariant($"{existencias.Where(x => x.Articulo.Equals(Articulo?.Articulo) && x.Bodega.Equals(bodega.Codigo))?.FirstOrDefault()?.Disponible}")), DataType = CellValues.Number, StyleIndex = (UInt32Value)1U });
+                        row.Append(new Cell { CellValue = new(FormattableString.Invariant($"{existencias.Where(x => x.Articulo.Equals(articulo?.Articulo) && x.Bodega.Equals(bodega.Codigo))?.FirstOrDefault()?.Disponible}")), DataType = CellValues.Number, StyleIndex = 1 });
                     }
 
                     worksheetPart.Worksheet.GetFirstChild<SheetData>()?.Append(row);
@@ -277,7 +277,7 @@ namespace ElroVan.Core.Services
             return merges.HasChildren ? merges : null;
         }
 
-        private static Columns GenerateBakOrderColumns()
+        private static Columns GenerateBackOrderColumns()
         {
             return Widths(16, 16, 16, 40, 20, 25);
         }
