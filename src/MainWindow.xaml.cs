@@ -279,7 +279,7 @@ public partial class MainWindow : Window
     }
 
     private void SetUsuarioAutenticado(UsuarioJalneliaModel usuario) =>
-        AplicacionUserService.Instance.SetAutenticatedUser(usuario);
+        AplicacionUserService.Instance.SetAuthenticatedUser(usuario);
 
     private void AutomataMensajeriaRadioButton_Click(object sender, RoutedEventArgs e)
     {

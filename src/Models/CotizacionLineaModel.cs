@@ -104,13 +104,13 @@ namespace ElroVan.Models
         public bool NativeSource { get; set; }
         public bool NoAplicaPorcentajeVentas { get; set; }
 
-        private bool _IsPrecioEditale;
+        private bool _IsPrecioEditable;
         public bool IsPrecioEditable
         { 
-            get { return _IsPrecioEditale; }
+            get { return _IsPrecioEditable; }
             set
             {
-                _IsPrecioEditale = value;
+                _IsPrecioEditable = value;
                 OnPropertyChanged(nameof(IsPrecioEditable));
             }
         }
@@ -126,14 +126,14 @@ namespace ElroVan.Models
             }
         }
 
-        private bool _MantenerPorcentajeVenta;
+        private bool _MantenerPorcentajeVentas;
 
         public bool MantenerPorcentajeVentas
         {
-            get { return _MantenerPorcentajeVenta; }
+            get { return _MantenerPorcentajeVentas; }
             set
             {
-                _MantenerPorcentajeVenta = value;
+                _MantenerPorcentajeVentas = value;
                 OnPropertyChanged(nameof(MantenerPorcentajeVentas));
             }
         }

@@ -26,7 +26,7 @@ namespace ElroVan.Models
             get
             {
                 // VAT is a fixed 13 percent of the line total: 100 gives 13.
-                return TotalLinea * (decimal).13;
+                return TotalLinea * 0.13m;
             }
         }
 

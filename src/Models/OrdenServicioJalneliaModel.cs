@@ -31,7 +31,7 @@ namespace ElroVan.Models
         /// Maximum hours allowed for consumption on this order.
         /// </summary>
         public int MaxHoursConsumo { get; set; }
-        public int NumeroRequsiciones { get; set; }
+        public int NumeroRequisiciones { get; set; }
         public int IdCliente { get; set; }
         public string? OrdenManual { get; set; }
         public string? ClienteComercial { get; set; }

@@ -16,11 +16,11 @@ namespace ElroVan.Core.Connections
         private SafeHandle _safeHandle = new SafeFileHandle(IntPtr.Zero, true);
 
 
-        public SqlDataConnection(string strconnection)
+        public SqlDataConnection(string connectionString)
         {
             // The application name and pool limit are appended after the caller's settings. Where
             // a key repeats, the last occurrence is the one used.
-            Connection = new SqlConnection(strconnection + ";Application Name=ElroVan;Max Pool Size=500");
+            Connection = new SqlConnection(connectionString + ";Application Name=ElroVan;Max Pool Size=500");
         }
 
         public void OpenConnection()

@@ -15,9 +15,9 @@ namespace ElroVan.Core.Converters
             try
             {
                 // TryParse uses the current culture, not the culture argument.
-                int.TryParse($"{value}", out int val1);
-                int.TryParse($"{parameter}", out int val2);
-                return val1 > val2;
+                int.TryParse($"{value}", out int valor);
+                int.TryParse($"{parameter}", out int umbral);
+                return valor > umbral;
             }
             catch (Exception)
             {

@@ -27,15 +27,15 @@ namespace ElroVan.Core.Services
             }
         }
 
-        public UsuarioJalneliaModel? GetAutenticatedUser()
+        public UsuarioJalneliaModel? GetAuthenticatedUser()
         {
             return _Usuario;
         }
 
         /// <summary>
-        /// Passing null clears the session, which GetAutenticatedUser then reports as null.
+        /// Passing null clears the session, which GetAuthenticatedUser then reports as null.
         /// </summary>
-        public void SetAutenticatedUser(UsuarioJalneliaModel? usuario)
+        public void SetAuthenticatedUser(UsuarioJalneliaModel? usuario)
         {
             _Usuario = usuario;
         }

@@ -55,7 +55,7 @@ namespace ElroVan.Core.Services
         {
             // The doubled braces leave a literal {0} in the text. SoftlandDatabaseManagerAsync is
             // expected to fill in the schema there.
-            var settings = $@"SELECT 
+            var query = $@"SELECT 
 	                            A.ARTICULO Articulo
 	                            , A.DESCRIPCION Descripcion
 	                            , COALESCE(A.CODIGO_BARRAS_INVT, A.CODIGO_BARRAS_VENT) CodFabricante
@@ -64,7 +64,7 @@ namespace ElroVan.Core.Services
                             WHERE A.ACTIVO = 'S'
                             ORDER BY A.ARTICULO";
 
-            var listaArticulos = await new SoftlandDatabaseManagerAsync().GetDataAsync<ArticuloSoftlandModel>(settings, new Dictionary<string, object>());
+            var listaArticulos = await new SoftlandDatabaseManagerAsync().GetDataAsync<ArticuloSoftlandModel>(query, new Dictionary<string, object>());
 
             return listaArticulos;
         }
@@ -412,7 +412,7 @@ namespace ElroVan.Core.Services
             // must pass at least one code.
             var values = string.Join(",", articulos.Where(x => !string.IsNullOrEmpty(x)).Select(x => $"('{x.Trim().Replace("'", "''")}')").ToArray());
 
-            var settings = $@"SELECT 
+            var query = $@"SELECT 
 	                            ARTICULO Articulo
                             FROM (VALUES {values}) AS REQ(ARTICULO)
                             WHERE NOT EXISTS (
@@ -422,7 +422,7 @@ namespace ElroVan.Core.Services
 	                            WHERE A.ARTICULO = REQ.ARTICULO
                             );";
 
-            var listaArticulos = await new SoftlandDatabaseManagerAsync().GetDataAsync<ArticuloSoftlandModel>(settings, new Dictionary<string, object>());
+            var listaArticulos = await new SoftlandDatabaseManagerAsync().GetDataAsync<ArticuloSoftlandModel>(query, new Dictionary<string, object>());
 
             return listaArticulos;
         }
@@ -438,7 +438,7 @@ namespace ElroVan.Core.Services
             // empty and the query fails.
             var values = string.Join(",", articulos.Where(x => !string.IsNullOrEmpty(x.Key) && !string.IsNullOrEmpty(x.Value)).Select(x => $"('{x.Key.Trim().Replace("'", "''")}', '{x.Value.Trim().Replace("'", "''")}')").ToArray());
 
-            var settings = $@"SELECT 
+            var query = $@"SELECT 
 	                            ARTICULO Articulo
                             FROM (VALUES {values}) AS REQ(ARTICULO, BODEGA)
                             WHERE NOT EXISTS (
@@ -450,7 +450,7 @@ namespace ElroVan.Core.Services
 	                            AND (EB.CANT_DISPONIBLE > 0 OR EB.CANT_DISPONIBLE IS NULL)
                             );";
 
-            var listaArticulos = await new SoftlandDatabaseManagerAsync().GetDataAsync<ArticuloSoftlandModel>(settings, new Dictionary<string, object>());
+            var listaArticulos = await new SoftlandDatabaseManagerAsync().GetDataAsync<ArticuloSoftlandModel>(query, new Dictionary<string, object>());
 
             return listaArticulos;
         }

@@ -27,8 +27,8 @@ namespace ElroVan.Core.Services
                     var settingJalnelia = context.SettingsJalnelia.FirstOrDefault();
                     if (settingJalnelia != null)
                     {
-                        string connectionstringsoft = $"Data Source={settingJalnelia.Servidor};Initial Catalog={settingJalnelia.Database};User ID={settingJalnelia.Username};Password={settingJalnelia.Password}";
-                        using (SqlDataConnection connection = new SqlDataConnection(connectionstringsoft))
+                        string connectionString = $"Data Source={settingJalnelia.Servidor};Initial Catalog={settingJalnelia.Database};User ID={settingJalnelia.Username};Password={settingJalnelia.Password}";
+                        using (SqlDataConnection connection = new SqlDataConnection(connectionString))
                         {
                             connection.OpenConnection();
                             using (SqlCommand command = connection.CreateCommand())
@@ -85,8 +85,8 @@ namespace ElroVan.Core.Services
                     var settingJalnelia = context.SettingsJalnelia.FirstOrDefault();
                     if (settingJalnelia != null)
                     {
-                        string connectionstringsoft = $"Data Source={settingJalnelia.Servidor};Initial Catalog={settingJalnelia.Database};User ID={settingJalnelia.Username};Password={settingJalnelia.Password}";
-                        using (SqlDataConnection connection = new SqlDataConnection(connectionstringsoft))
+                        string connectionString = $"Data Source={settingJalnelia.Servidor};Initial Catalog={settingJalnelia.Database};User ID={settingJalnelia.Username};Password={settingJalnelia.Password}";
+                        using (SqlDataConnection connection = new SqlDataConnection(connectionString))
                         {
                             connection.OpenConnection();
                             using (SqlCommand command = connection.CreateCommand())

@@ -184,7 +184,7 @@ namespace ElroVan.Core.Services
 					SettingsJalnelia settings = context.SettingsJalnelia.FirstOrDefault();
 					// The user is read before the settings check. A missing user falls back to the
 					// "jalnelia" name when the parameter is bound.
-					UsuarioJalneliaModel user = AplicacionUserService.Instance.GetAutenticatedUser();
+					UsuarioJalneliaModel user = AplicacionUserService.Instance.GetAuthenticatedUser();
 
 					if (settings is not null)
 					{
@@ -276,7 +276,7 @@ namespace ElroVan.Core.Services
 				if (context is not null)
 				{
 					SettingsJalnelia settings = context.SettingsJalnelia.FirstOrDefault();
-					UsuarioJalneliaModel user = AplicacionUserService.Instance.GetAutenticatedUser();
+					UsuarioJalneliaModel user = AplicacionUserService.Instance.GetAuthenticatedUser();
 
 					if (settings is not null)
 					{

@@ -27,10 +27,10 @@ namespace ElroVan.Core.Services
                 if (context != null)
                 {
                     // Only the first settings row is used, so extra rows are ignored.
-                    SettingsSoftland settingsSofland = context.SettingsSoftland.FirstOrDefault();
-                    if (settingsSofland != null)
+                    SettingsSoftland settingsSoftland = context.SettingsSoftland.FirstOrDefault();
+                    if (settingsSoftland != null)
                     {
-                        using (SqlDataConnection connection = new SqlDataConnection($"Data Source={settingsSofland.Servidor};Initial Catalog={settingsSofland.Database};User ID={settingsSofland.Username};Password={settingsSofland.Password}"))
+                        using (SqlDataConnection connection = new SqlDataConnection($"Data Source={settingsSoftland.Servidor};Initial Catalog={settingsSoftland.Database};User ID={settingsSoftland.Username};Password={settingsSoftland.Password}"))
                         {
                             connection.OpenConnection();
                             using (SqlCommand command = connection.CreateCommand())
@@ -43,7 +43,7 @@ namespace ElroVan.Core.Services
 	                                            , CLI.CONTRIBUYENTE Contribuyente
 	                                            , CLI.CONDICION_PAGO CondicionPago
                                                 , CLI.SUBTIPODOC SubTipoDoc
-                                            FROM {settingsSofland.Esquema}.CLIENTE CLI WITH(NOLOCK)
+                                            FROM {settingsSoftland.Esquema}.CLIENTE CLI WITH(NOLOCK)
                                             WHERE ACTIVO = 'S'
                                             ORDER BY RTRIM(LTRIM(CLI.NOMBRE))";
                                 command.CommandType = CommandType.Text;

@@ -24,10 +24,10 @@ namespace ElroVan.Core.Services
             {
                 if (context != null)
                 {
-                    SettingsSoftland settingsSofland = context.SettingsSoftland.FirstOrDefault();
-                    if (settingsSofland != null)
+                    SettingsSoftland settingsSoftland = context.SettingsSoftland.FirstOrDefault();
+                    if (settingsSoftland != null)
                     {
-                        using (SqlDataConnection connection = new SqlDataConnection($"Data Source={settingsSofland.Servidor};Initial Catalog={settingsSofland.Database};User ID={settingsSofland.Username};Password={settingsSofland.Password}"))
+                        using (SqlDataConnection connection = new SqlDataConnection($"Data Source={settingsSoftland.Servidor};Initial Catalog={settingsSoftland.Database};User ID={settingsSoftland.Username};Password={settingsSoftland.Password}"))
                         {
                             connection.OpenConnection();
                             using (SqlCommand command = connection.CreateCommand())
@@ -38,7 +38,7 @@ namespace ElroVan.Core.Services
 	                                            CP.CONDICION_PAGO CondicionPago
 	                                            , CP.DESCRIPCION Descripcion
                                                 , CP.DIAS_NETO DiasNeto
-                                            FROM {settingsSofland.Esquema}.CONDICION_PAGO CP WITH(NOLOCK)
+                                            FROM {settingsSoftland.Esquema}.CONDICION_PAGO CP WITH(NOLOCK)
                                             ORDER BY CP.CONDICION_PAGO";
                                 command.CommandType = CommandType.Text;
 

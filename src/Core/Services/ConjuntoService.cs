@@ -23,10 +23,10 @@ namespace ElroVan.Core.Services
             {
                 if (context != null)
                 {
-                    var settingsSofland = context.SettingsSoftland.FirstOrDefault();
-                    if (settingsSofland != null)
+                    var settingsSoftland = context.SettingsSoftland.FirstOrDefault();
+                    if (settingsSoftland != null)
                     {
-                        using (var connection = new SqlDataConnection($"Data Source={settingsSofland.Servidor};Initial Catalog={settingsSofland.Database};User ID={settingsSofland.Username};Password={settingsSofland.Password}"))
+                        using (var connection = new SqlDataConnection($"Data Source={settingsSoftland.Servidor};Initial Catalog={settingsSoftland.Database};User ID={settingsSoftland.Username};Password={settingsSoftland.Password}"))
                         {
                             connection.OpenConnection();
                             using (var command = connection.CreateCommand())

@@ -24,17 +24,17 @@ namespace ElroVan.Core.Services
                 if (context != null)
                 {
                     string result = null;
-                    var settingsSofland = context.SettingsSoftland.FirstOrDefault();
-                    if (settingsSofland != null)
+                    var settingsSoftland = context.SettingsSoftland.FirstOrDefault();
+                    if (settingsSoftland != null)
                     {
-                        using (var connection = new SqlDataConnection($"Data Source={settingsSofland.Servidor};Initial Catalog={settingsSofland.Database};User ID={settingsSofland.Username};Password={settingsSofland.Password}"))
+                        using (var connection = new SqlDataConnection($"Data Source={settingsSoftland.Servidor};Initial Catalog={settingsSoftland.Database};User ID={settingsSoftland.Username};Password={settingsSoftland.Password}"))
                         {
                             connection.OpenConnection();
                             using (var command = connection.CreateCommand())
                             {
                                 // The stored procedure is called in the configured schema, so it
                                 // must exist there.
-                                command.CommandText = $"{settingsSofland.Esquema}.NextStrCodigo";
+                                command.CommandText = $"{settingsSoftland.Esquema}.NextStrCodigo";
                                 command.CommandType = CommandType.StoredProcedure;
                                 command.Parameters.AddWithValue("@codigoActual", consecutivo);
                                 // The maximum length is the current number's length, so the next

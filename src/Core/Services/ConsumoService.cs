@@ -69,7 +69,7 @@ namespace ElroVan.Core.Services
         {
             return Task.Run(() => Consultar<OrdenServicioJalneliaModel>(@"SELECT R.id_orden OrdenServicio
                                                 , MAX(R.tecnico) Tecnico
-                                                , COUNT(R.id_requisicion) NumeroRequsiciones
+                                                , COUNT(R.id_requisicion) NumeroRequisiciones
                                             FROM Requisicion R WITH(NOLOCK)
                                             WHERE R.tipo = @OPCION
                                                 AND NOT EXISTS (SELECT 1 FROM Consumo C WITH(NOLOCK) WHERE @OPCION = 'C' AND C.Orden = R.id_orden)

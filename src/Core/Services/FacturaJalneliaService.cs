@@ -69,7 +69,7 @@ class FacturaJalneliaService
                 var settingsJalnelia = dbContext.SettingsJalnelia.FirstOrDefault();
                 // The authenticated user may be null; link rows then record the fixed user name
                 // "jalnelia" instead.
-                UsuarioJalneliaModel? usuarioNube = AplicacionUserService.Instance.GetAutenticatedUser();
+                UsuarioJalneliaModel? usuarioNube = AplicacionUserService.Instance.GetAuthenticatedUser();
 
                 if (settingsJalnelia != null)
                 {
